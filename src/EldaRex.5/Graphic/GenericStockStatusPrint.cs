@@ -1,0 +1,84 @@
+using System;
+using System.Drawing;
+using EldaRex.Graphic.helpers;
+using NLog;
+using PrinterDTO2;
+using PrinterDTO2.Settings;
+
+namespace EldaRex.Graphic
+{
+    public class GenericStockStatusPrint : IPosPrint, IDisposable
+    {
+        private static readonly Logger Log = LogManager.GetCurrentClassLogger();
+        private readonly GenericStockStatusPrintDto _toPrintSummery;
+        private helpers.PrintParams _printParams;
+
+        public GenericStockStatusPrint(GenericStockStatusPrintDto toPrintSummery)
+        {
+            _toPrintSummery = toPrintSummery;
+        }
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+
+        public bool HasMorePages { get; set; }
+
+
+        public void Print(Graphics g, PosPrinterSettings printerSet)
+        {
+            try
+            {
+                _printParams = new helpers.PrintParams(g, 0, 5, printerSet.PrintWidth, printerSet);
+
+                _printParams.YPos += 3;
+                PosBasics.PrintHeader(printerSet, ref _printParams, printerSet.BoldLines, printerSet.LineAfterHeader);
+                _printParams.YPos += 5;
+
+                _printParams.UseInvoiceNumFont();
+
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, _toPrintSummery.Title, PrintAlign.Left, true);
+
+                _printParams.UseNormalFont();
+
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.ForDay + " " + _toPrintSummery.ForDay.ToShortDateString(), PrintAlign.Left, true);
+
+                _printParams.UseNormalFont();
+                _printParams.YPos += 2;
+
+                PosPrinterHelpers.DrawLine(ref _printParams);
+
+                foreach (var dayItem in _toPrintSummery.Items)
+                {
+                    var text = TextTruncator.TruncateText(dayItem.Name, (int)(_printParams.Width - 30), _printParams);
+                    PosPrinterHelpers.PrintTextLine(ref _printParams, text, false);
+                    PosPrinterHelpers.PrintTextAlign(ref _printParams, dayItem.Quantity + " " + dayItem.UnitName, PrintAlign.Right, true);
+                }
+
+                _printParams.YPos += 2;
+
+                PosPrinterHelpers.DrawLine(ref _printParams);
+
+                _printParams.GoToNextLine();
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "Error  Print - GenericStockStatusPrint ");
+                throw;
+            }
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                if (_printParams != null)
+                {
+                    _printParams.Dispose();
+                }
+            }
+        }
+    }
+}

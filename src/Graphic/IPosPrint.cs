@@ -1,0 +1,11 @@
+using System.Drawing;
+using PrinterDTO2.Settings;
+
+namespace EldaRex.Graphic
+{
+    internal interface IPosPrint
+    {
+        bool HasMorePages { get; }
+        void Print(Graphics g, PosPrinterSettings printerSet);
+    }
+}
