@@ -3,7 +3,7 @@ using PrinterDTO2.Settings;
 
 namespace EldaRex.Graphic
 {
-    internal interface IPosPrint
+    internal interface IPosPrint : System.IDisposable
     {
         bool HasMorePages { get; }
         void Print(Graphics g, PosPrinterSettings printerSet);

@@ -24,7 +24,7 @@ namespace EldaRex.Graphic.helpers
         {
             return TruncateText(text, textMaxWidth, fontName, fontSizeInPixels, false, ev);
         }
-        internal static string TruncateText(string text, int textMaxWidth, PrintParams pParams)
+        internal static string TruncateText(this string text, int textMaxWidth, PrintParams pParams)
         {
             return TruncateText(text, textMaxWidth, pParams.PrintFont.Name, pParams.PrintFont.Size, false, pParams.Graphics);
         }

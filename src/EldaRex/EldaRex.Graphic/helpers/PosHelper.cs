@@ -8,12 +8,12 @@ namespace EldaRex.Graphic.helpers
 {
     static class PosBasics
     {
-        internal static void PrintHeader(PosPrinterSettings printerSet, ref PrintParams pParams, int boldLines, bool line = false)
+        internal static void PrintHeader(PosPrinterSettings printerSet, ref PrintParams pParams, int boldSmallLines, bool lineAfterHeader = false)
         {
             var linesPrinted = 0;
             foreach (string headerLine in printerSet.Header.Lines)
             {
-                if (linesPrinted < boldLines)
+                if (linesPrinted < boldSmallLines)
                 {
                     linesPrinted++;
                     pParams.UseInvoiceNumFont();
@@ -21,7 +21,7 @@ namespace EldaRex.Graphic.helpers
                 }
                 else
                 {
-                    if (linesPrinted == boldLines)
+                    if (linesPrinted == boldSmallLines)
                     {
                         pParams.YPos += 2;
                     }
@@ -29,7 +29,7 @@ namespace EldaRex.Graphic.helpers
                     PosPrinterHelpers.PrintTextAlign(ref pParams, headerLine, (PrintAlign)printerSet.Header.Alingment, true);
                 }
             }
-            if (line)
+            if (lineAfterHeader)
             {
                 PosPrinterHelpers.DrawLine(ref pParams);
             }
@@ -138,7 +138,7 @@ namespace EldaRex.Graphic.helpers
             pParams.GoToNextLine();
         }
 
-        public static string DoFormat(decimal myNumber)
+        public static string DoFormat(this decimal myNumber)
         {
             var s = myNumber.ToString("N2");
 
@@ -266,8 +266,12 @@ namespace EldaRex.Graphic.helpers
             pParams.GoToNextLine();
         }
 
-        public static void PrintTaxes(ref PrintParams printParams, Taxes[] taxes, bool printTableAnyWay, bool print4, bool printHeader = true, bool printHeaderAlways = false)
+        public static void PrintTaxes(ref PrintParams printParams, Taxes[] taxes, bool printTableAnyWay, bool print4, bool printHeader = true, bool printHeaderAlways = false, bool compact = false)
         {
+            if (compact)
+            {
+                printParams.UseSmallFont();
+            }
             if (print4)
             {
                 PrintTaxes4(ref printParams, taxes, printTableAnyWay, printHeader, printHeaderAlways);
@@ -279,6 +283,10 @@ namespace EldaRex.Graphic.helpers
             else
             {
                 PrintTaxes4(ref printParams, taxes, printTableAnyWay, printHeader, printHeaderAlways);
+            }
+            if (compact)
+            {
+                printParams.UseNormalFont();
             }
         }
     }

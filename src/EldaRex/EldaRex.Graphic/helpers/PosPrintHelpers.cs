@@ -21,7 +21,7 @@ namespace EldaRex.Graphic.helpers
         /// <summary>
         /// Prints line text at the current XPos
         /// </summary>
-        internal static void PrintTextLine(ref PrintParams printParams, string text, bool newline)
+        internal static void PrintTextLine(ref PrintParams printParams, string text, bool newline = false)
         {
             if (!printParams.SlovenianCharSupport)
             {
@@ -90,7 +90,7 @@ namespace EldaRex.Graphic.helpers
         /// <summary>
         /// Prints a text according to the align parameter
         /// </summary>
-        internal static void PrintTextAlign(ref PrintParams printParams, string text, PrintAlign align, bool newline)
+        internal static void PrintTextAlign(ref PrintParams printParams, string text, PrintAlign align = PrintAlign.Left, bool newline = true)
         {
             if (align == PrintAlign.Left)
             {

@@ -1,0 +1,6 @@
+namespace PrinterDTO2
+{
+    public class Attribute
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace PrinterDTO2.Settings
+{
+    public enum PrinterCutCodes
+    {
+        None,
+        Custom,
+        Epson,
+        Star1,
+        Star2
+    }
+}
