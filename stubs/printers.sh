@@ -6,6 +6,7 @@
 #  - The serial receipt printer: a socat pseudo-terminal pair; the library writes to $ELDAREX_SERIAL_PORT,
 #    the far end $ELDAREX_SERIAL_FAR gets the bytes. Mono's SerialPort needs stubs/ptyserial.c on a
 #    pseudo-terminal: it is built to $ELDAREX_SERIAL_SHIM, to be loaded with LD_PRELOAD.
+# It also installs Mono with libgdiplus, which the library runs on.
 set -e
 ELDAREX_PDF_DIR=${ELDAREX_PDF_DIR:-/var/spool/eldarex}
 ELDAREX_SERIAL_PORT=${ELDAREX_SERIAL_PORT:-/tmp/eldarex-serial}
@@ -14,7 +15,7 @@ ELDAREX_SERIAL_SHIM=${ELDAREX_SERIAL_SHIM:-/usr/local/lib/eldarex-ptyserial.so}
 here=$(cd "$(dirname "$0")" && pwd)
 
 missing=()
-for package in cups printer-driver-cups-pdf poppler-utils socat gcc libc6-dev fonts-dejavu-core; do
+for package in mono-devel libgdiplus cups printer-driver-cups-pdf poppler-utils socat gcc libc6-dev fonts-dejavu-core; do
     dpkg -s "$package" >/dev/null 2>&1 || missing+=("$package")
 done
 if [ ${#missing[@]} -gt 0 ]; then

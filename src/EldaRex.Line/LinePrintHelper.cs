@@ -108,7 +108,7 @@ namespace EldaRex.Line
 
         private static void PrintLine(IPrintLines port, string str, bool slovenianCharSupport)
         {
-            if (slovenianCharSupport) RemoveSloChars(ref str);
+            if (!slovenianCharSupport) RemoveSloChars(ref str);
             port.WriteLine(str);
             port.WaitPerLine();
         }
@@ -116,7 +116,7 @@ namespace EldaRex.Line
 
         public static void CutPaper(IPrintLines port, PrinterCutCodes useCutCode)
         {
-
+            if (useCutCode != PrinterCutCodes.None && port.CanCutPaper()) port.CutPaper();
         }
 
         private static void RemoveSloChars(ref string text)

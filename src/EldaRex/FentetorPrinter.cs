@@ -25,7 +25,7 @@ namespace EldaRex
             SettingsMng = new SettingsManager(posPrinterSettingsPath, serialPrinterSettingsPath);
 
 
-            if (!String.IsNullOrEmpty(SettingsMng.PosPrinterSettings.ForceCulture))
+            if (!String.IsNullOrEmpty(SettingsMng.PosPrinterSettings?.ForceCulture))
             {
                 try
                 {
