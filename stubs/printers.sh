@@ -31,7 +31,7 @@ for queue in PosPrinter KitchenPrinter Generic-Text-Only; do
     printf 'Out %s\nAnonDirName %s\nLabel 1\nGrp lpadmin\n' "$ELDAREX_PDF_DIR/$queue" "$ELDAREX_PDF_DIR/$queue" \
         > "/etc/cups/cups-pdf-$queue.conf"
     lpstat -p "$queue" >/dev/null 2>&1 ||
-        lpadmin -p "$queue" -E -v "cups-pdf:/$queue" -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
+        lpadmin -p "$queue" -E -v "cups-pdf:/$queue" -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd 2>/dev/null
 done
 
 if [ ! -f "$ELDAREX_SERIAL_SHIM" ] || [ "$here/ptyserial.c" -nt "$ELDAREX_SERIAL_SHIM" ]; then

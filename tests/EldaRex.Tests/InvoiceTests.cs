@@ -1,5 +1,4 @@
-using System;
-using System.Collections.Generic;
+using System.Linq;
 using PrinterDTO2;
 using Xunit;
 
@@ -7,34 +6,11 @@ namespace EldaRex.Tests
 {
     public class InvoiceTests
     {
-        internal static ETaxInvoice Invoice(string number = "2026-POS1-000042")
-        {
-            return new ETaxInvoice
-            {
-                Number = number,
-                InvDate = new DateTime(2026, 12, 10, 9, 30, 0),
-                StaffName = "Ana Novak",
-                Location = "POS1",
-                Items = new List<PrintInvoiceItem>
-                {
-                    new PrintInvoiceItem { ProductNumber = "P-100", ProductName = "Espresso", Quantity = 2, Unit = "pcs", Price = 1.50m, PriceSum = 3.00m, Ddv = 9.5m },
-                    new PrintInvoiceItem { ProductNumber = "P-200", ProductName = "Croissant", Quantity = 1, Unit = "pcs", Price = 2.20m, PriceSum = 2.20m, Ddv = 9.5m }
-                },
-                Taxed = true,
-                Taxes = new[] { new Taxes { TaxRate = 9.5m, TaxBase = 4.75m, TaxAmount = 0.45m, Total = 5.20m } },
-                Total = 5.20m,
-                PaymentTypeName = "Cash",
-                EOR = "6b4d0c5e-61a3-4f3b-9d2c-5b1b2e7d6a90",
-                ZOI = "a7e5f55e1dbb48b799268e1a6d8618a3",
-                QR = "012345678901234567890123456789012345678901234567890123456789"
-            };
-        }
-
         [Fact]
         public void PrintInvoice_prints_the_fiscal_invoice_on_the_receipt_printer()
         {
             var printer = Printers.Open();
-            var text = Printers.Pdf(() => printer.PrintInvoice(Invoice(), false, true, false));
+            var text = Printers.Pdf(() => printer.PrintInvoice(Data.Invoice(), false, true, false));
             Assert.Contains("Invoice number: 2026-POS1-000042", text);
             Assert.Contains("Espresso", text);
             Assert.Contains("Croissant", text);
@@ -44,6 +20,65 @@ namespace EldaRex.Tests
             Assert.Contains("VAT rate", text);
             Assert.Contains("Payment type: Cash", text);
             Assert.Contains("ZOI: a7e5f55e1dbb48b799268e1a6d8618a3", text);
+        }
+
+        [Fact]
+        public void PrintInvoice_compact_prints_a_copy_with_its_number()
+        {
+            var printer = Printers.Open();
+            var invoice = Data.Invoice("2026-POS1-000043");
+            invoice.Copy = 1;
+            var text = Printers.Pdf(() => printer.PrintInvoice(invoice, false, true, false, compact: true));
+            Assert.Contains("Copy: 1", text);
+            Assert.Contains("Invoice no.: 2026-POS1-000043", text);
+            Assert.Contains("Croissant", text);
+            Assert.Contains("VAT rate", text);
+            Assert.Contains("5.20", text);
+        }
+
+        [Fact]
+        public void PrintInvoice_refuses_what_is_not_a_graphic_fiscal_invoice()
+        {
+            var printer = Printers.Open();
+            var plain = new PrintInvoice { Number = "1", Items = Data.Invoice().Items };
+            Printers.NothingPrinted(() => printer.PrintInvoice(plain, false, true, false));
+            var badCopy = Data.Invoice();
+            badCopy.Copy = -1;
+            Printers.NothingPrinted(() => printer.PrintInvoice(badCopy, false, true, false));
+            Printers.NothingPrinted(() => Printers.Open(printByLines: true).PrintInvoice(Data.Invoice(), false, true, false));
+            Printers.NothingPrinted(() => Printers.Open(p => p.PrintToSerial = true).PrintInvoice(Data.Invoice(), false, true, false));
+            Printers.NothingPrinted(() => Printers.Open(p => p.PrinterName = Printers.GenericText).PrintInvoice(Data.Invoice(), false, true, false));
+        }
+
+        [Fact]
+        public void PrintInvoice_fits_long_names_and_comments_to_the_paper()
+        {
+            var printer = Printers.Open();
+            var invoice = Data.Invoice();
+            invoice.Items[0].ProductName = "Organic single origin espresso from the highlands of Ethiopia";
+            invoice.Comment = "Delivered to the back door of the restaurant on the first floor, please ring twice";
+            var lines = Printers.Pdf(() => printer.PrintInvoice(invoice, false, true, false))
+                .Split('\n').Select(l => l.Trim()).ToList();
+            var name = lines.Single(l => l.StartsWith("Organic"));
+            Assert.Contains("...", name);
+            Assert.DoesNotContain("Ethiopia", name);
+            Assert.Contains(lines, l => l.StartsWith("Delivered to") && !l.Contains("ring twice"));
+            Assert.Contains(lines, l => l.EndsWith("ring twice"));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ClonePrintInvoice_sends_the_invoice_to_the_main_printer_and_an_order_to_each_order_printer(bool syncro)
+        {
+            var printer = Printers.Open(p => p.AsyncPrinters.Add(Printers.Kitchen));
+            var pdfs = Printers.Pdfs(() => printer.ClonePrintInvoice(Data.Invoice(), false, true, false, false, syncro), true, Printers.Pos, Printers.Kitchen);
+            var invoice = Assert.Single(pdfs[Printers.Pos]);
+            Assert.Contains("Invoice number: 2026-POS1-000042", invoice);
+            Assert.Contains("5.20", invoice);
+            var order = Assert.Single(pdfs[Printers.Kitchen]);
+            Assert.Contains("Espresso", order);
+            Assert.Contains("Croissant", order);
         }
     }
 }
