@@ -57,11 +57,11 @@ namespace EldaRex.Tests
             var invoice = Data.Invoice();
             invoice.Items[0].ProductName = "Organic single origin espresso from the highlands of Ethiopia";
             invoice.Comment = "Delivered to the back door of the restaurant on the first floor, please ring twice";
-            var lines = Printers.Pdf(() => printer.PrintInvoice(invoice, false, true, false))
-                .Split('\n').Select(l => l.Trim()).ToList();
-            var name = lines.Single(l => l.StartsWith("Organic"));
-            Assert.Contains("...", name);
-            Assert.DoesNotContain("Ethiopia", name);
+            var text = Printers.Pdf(() => printer.PrintInvoice(invoice, false, true, false));
+            Assert.Contains("Organic single origin", text);
+            Assert.Contains("...", text);
+            Assert.DoesNotContain("Ethiopia", text);
+            var lines = text.Split('\n').Select(l => l.Trim()).ToList();
             Assert.Contains(lines, l => l.StartsWith("Delivered to") && !l.Contains("ring twice"));
             Assert.Contains(lines, l => l.EndsWith("ring twice"));
         }
