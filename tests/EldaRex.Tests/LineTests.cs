@@ -26,6 +26,11 @@ namespace EldaRex.Tests
                 s => { s.SelectedCutCode = cut; s.CustomCutCode = new byte[] { 0x1d, 0x56, 0x41 }; });
         }
 
+        private static TaxesMonthSummery Month()
+        {
+            return new TaxesMonthSummery { Month = 11, Year = 2026, Taxes = new[] { new Taxes { TaxRate = 22m, TaxBase = 100m, TaxAmount = 22m, Total = 122m }, Data.Taxes()[0] } };
+        }
+
         [Fact]
         public void CashRegisterPrint_prints_the_bill_on_the_graphic_printer()
         {
@@ -102,8 +107,7 @@ namespace EldaRex.Tests
         [Fact]
         public void PrintMonthTaxes_prints_the_month_on_the_graphic_printer()
         {
-            var month = new TaxesMonthSummery { Month = 11, Year = 2026, Taxes = new[] { new Taxes { TaxRate = 22m, TaxBase = 100m, TaxAmount = 22m, Total = 122m }, Data.Taxes()[0] } };
-            var text = Printers.Pdf(() => Printers.Open().PrintMonthTaxes(month));
+            var text = Printers.Pdf(() => Printers.Open().PrintMonthTaxes(Month()));
             Assert.Contains("November 2026", text);
             Assert.Contains("122.00", text);
             Assert.Contains("4.75", text);
@@ -112,8 +116,7 @@ namespace EldaRex.Tests
         [Fact]
         public void PrintMonthTaxes_sends_the_month_to_the_serial_printer()
         {
-            var month = new TaxesMonthSummery { Month = 11, Year = 2026, Taxes = new[] { new Taxes { TaxRate = 22m, TaxBase = 100m, TaxAmount = 22m, Total = 122m }, Data.Taxes()[0] } };
-            var text = Text(Printers.Serial(() => Serial().PrintMonthTaxes(month)));
+            var text = Text(Printers.Serial(() => Serial().PrintMonthTaxes(Month())));
             Assert.Contains("22.00%", text);
             Assert.Contains("122.00", text);
             Assert.Contains("4.75", text);
