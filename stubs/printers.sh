@@ -2,7 +2,7 @@
 # Stand-in printers for EldaRex on a machine without receipt printers (run as root; a second run does no harm).
 #  - CUPS PDF queues (cups-pdf): PosPrinter (the graphic receipt printer), KitchenPrinter (an order printer
 #    for AsyncPrinters) and Generic-Text-Only (a "Generic / Text" printer, taken by the line path).
-#    Every job becomes job_<id>-<title>.pdf in $ELDAREX_PDF_DIR/<queue>/.
+#    Every job becomes a PDF named with its job id in $ELDAREX_PDF_DIR/<queue>/.
 #  - The serial receipt printer: a socat pseudo-terminal pair; the library writes to $ELDAREX_SERIAL_PORT,
 #    the far end $ELDAREX_SERIAL_FAR gets the bytes. Mono's SerialPort needs stubs/ptyserial.c on a
 #    pseudo-terminal: it is built to $ELDAREX_SERIAL_SHIM, to be loaded with LD_PRELOAD.

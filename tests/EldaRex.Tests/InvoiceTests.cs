@@ -72,7 +72,7 @@ namespace EldaRex.Tests
         public void ClonePrintInvoice_sends_the_invoice_to_the_main_printer_and_an_order_to_each_order_printer(bool syncro)
         {
             var printer = Printers.Open(p => p.AsyncPrinters.Add(Printers.Kitchen));
-            var pdfs = Printers.Pdfs(() => printer.ClonePrintInvoice(Data.Invoice(), false, true, false, false, syncro), true, Printers.Pos, Printers.Kitchen);
+            var pdfs = Printers.Pdfs(() => printer.ClonePrintInvoice(Data.Invoice(), false, true, false, false, syncro), Printers.Pos, Printers.Kitchen);
             var invoice = Assert.Single(pdfs[Printers.Pos]);
             Assert.Contains("Invoice number: 2026-POS1-000042", invoice);
             Assert.Contains("5.20", invoice);

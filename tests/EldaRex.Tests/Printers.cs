@@ -54,10 +54,10 @@ namespace EldaRex.Tests
         }
 
         /// <summary>Runs one print job and returns the text of each PDF it made on each queue, waiting a bounded time.</summary>
-        internal static Dictionary<string, List<string>> Pdfs(Func<bool> print, bool expected, params string[] queues)
+        internal static Dictionary<string, List<string>> Pdfs(Func<bool> print, params string[] queues)
         {
             var before = queues.ToDictionary(q => q, q => Files(q));
-            Assert.Equal(expected, print());
+            Assert.True(print());
             var result = new Dictionary<string, List<string>>();
             var deadline = DateTime.Now.AddSeconds(30);
             foreach (var queue in queues)
@@ -73,7 +73,7 @@ namespace EldaRex.Tests
         /// <summary>The text of the one PDF a print job made on a queue.</summary>
         internal static string Pdf(Func<bool> print, string queue = Pos)
         {
-            var pages = Pdfs(print, true, queue)[queue];
+            var pages = Pdfs(print, queue)[queue];
             Assert.Single(pages);
             return pages[0];
         }
