@@ -42,11 +42,11 @@ namespace EldaRex.Graphic
 
                 if (printerSet.StaffPrint && printerSet.StaffPrintLoc == 1)
                 {
-                    PosPrinterHelpers.PrintTextAlign(ref _printParms, printerSet.StaffPrefix, (PrintAlign) printerSet.StaffPrintAlign, false);
+                    PosPrinterHelpers.PrintTextAlign(ref _printParms, printerSet.StaffPrefix + " " + _inv.StaffName, (PrintAlign) printerSet.StaffPrintAlign, true);
                     _printParms.YPos += 5;
                 }
                 PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.PosInvoiceReturnNumber + _inv.Number, PrintAlign.Left, true);
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.PosInvoiceReturnSourceNumber + _inv.Number, PrintAlign.Left, true);
+                PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.PosInvoiceReturnSourceNumber + _inv.SourceInvoiceNumber, PrintAlign.Left, true);
               
                 _printParms.YPos += 5;
                 PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.PosInvoiceDate + _inv.InvReturnDate.ToShortDateString(),

@@ -74,7 +74,7 @@ namespace EldaRex.Graphic
                 _printParms.YPos += 5;
                 if (printerSet.StaffPrint && printerSet.StaffPrintLoc == 1)
                 {
-                    PosPrinterHelpers.PrintTextAlign(ref _printParms, printerSet.StaffPrefix, (PrintAlign)printerSet.StaffPrintAlign, false);
+                    PosPrinterHelpers.PrintTextAlign(ref _printParms, printerSet.StaffPrefix + " " + _bill.StaffName, (PrintAlign)printerSet.StaffPrintAlign, true);
                     _printParms.YPos += 5;
                 }
             #endregion

@@ -108,6 +108,7 @@ namespace PrinterDTO2
     public class PrintInvoiceReturn
     {
         public string Number { get; set; }
+        public string SourceInvoiceNumber { get; set; }
         public DateTime InvReturnDate { get; set; }
         public List<PrintInvoiceReturnItem> Items { get; set; }
         public bool Taxed { get; set; }

@@ -42,10 +42,11 @@ namespace EldaRex.Graphic.helpers
                 throw new ArgumentException();
             }
 
-            if (!FontDict.TryGetValue(fontName, out var charDict))
+            var fontKey = fontName + " " + fontSizeInPixels + (isFontBold ? " Bold" : " Regular") + " Pixel";
+            if (!FontDict.TryGetValue(fontKey, out var charDict))
             {
-                FontDict.Add(fontName, new Dictionary<char, float>());
-                charDict = FontDict[fontName];
+                FontDict.Add(fontKey, new Dictionary<char, float>());
+                charDict = FontDict[fontKey];
             }
 
             using (var font = new Font(fontName, fontSizeInPixels, isFontBold ? FontStyle.Bold : FontStyle.Regular,
@@ -88,10 +89,11 @@ namespace EldaRex.Graphic.helpers
                 throw new ArgumentException();
             }
 
-            if (!FontDict.TryGetValue(fontName, out var charDict))
+            var fontKey = fontName + " " + fontSizeInPixels + (isFontBold ? " Bold" : " Regular") + " Pixel";
+            if (!FontDict.TryGetValue(fontKey, out var charDict))
             {
-                FontDict.Add(fontName, new Dictionary<char, float>());
-                charDict = FontDict[fontName];
+                FontDict.Add(fontKey, new Dictionary<char, float>());
+                charDict = FontDict[fontKey];
             }
 
             using (var font = new Font(fontName, fontSizeInPixels, isFontBold ? FontStyle.Bold : FontStyle.Regular,
@@ -142,10 +144,11 @@ namespace EldaRex.Graphic.helpers
                 throw new ArgumentException();
             }
 
-            if (!FontDict.TryGetValue(fontName, out var charDict))
+            var fontKey = fontName + " " + fontSizeInPixels + (isFontBold ? " Bold" : " Regular") + " Pixel";
+            if (!FontDict.TryGetValue(fontKey, out var charDict))
             {
-                FontDict.Add(fontName, new Dictionary<char, float>());
-                charDict = FontDict[fontName];
+                FontDict.Add(fontKey, new Dictionary<char, float>());
+                charDict = FontDict[fontKey];
             }
 
             using (var font = new Font(fontName, fontSizeInPixels, isFontBold ? FontStyle.Bold : FontStyle.Regular,
@@ -218,20 +221,22 @@ namespace EldaRex.Graphic.helpers
         }
         public static float GetCharWidth(char c, Font f)
         {
-            if (!FontDict.TryGetValue(f.Name, out var d))
+            var fontKey = f.Name + " " + f.Size + " " + f.Style + " " + f.Unit;
+            if (!FontDict.TryGetValue(fontKey, out var d))
             {
-                FontDict.Add(f.Name, new Dictionary<char, float>());
-                d = FontDict[f.Name];
+                FontDict.Add(fontKey, new Dictionary<char, float>());
+                d = FontDict[fontKey];
             }
             return GetCharWidthNoEv(c, f, d);
         }
 
         public static float TextSize(string text, Font f)
         {
-            if (!FontDict.TryGetValue(f.Name, out var d))
+            var fontKey = f.Name + " " + f.Size + " " + f.Style + " " + f.Unit;
+            if (!FontDict.TryGetValue(fontKey, out var d))
             {
-                FontDict.Add(f.Name, new Dictionary<char, float>());
-                d = FontDict[f.Name];
+                FontDict.Add(fontKey, new Dictionary<char, float>());
+                d = FontDict[fontKey];
             }
 
             var textLength = text.Length;
@@ -285,7 +290,7 @@ namespace EldaRex.Graphic.helpers
                     for (i = 0; i < (int)Math.Truncate(lineCount); i++)
                     {
                         ret.Add(word2.Substring(0, charSplitInH) + @"-");
-                        word2 = word2.Substring(charSplitInH + 1);
+                        word2 = word2.Substring(charSplitInH);
                     }
 
                     //add the last and smallest part:
@@ -298,7 +303,7 @@ namespace EldaRex.Graphic.helpers
                         else
                         {
                             ret.Add(word2.Substring(0, charSplitInH) + @"-");
-                            ret.Add(word2.Substring(charSplitInH + 1));
+                            ret.Add(word2.Substring(charSplitInH));
                         }
                     }
                 }

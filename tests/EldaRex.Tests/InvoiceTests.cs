@@ -1,4 +1,6 @@
+using System.Drawing;
 using System.Linq;
+using EldaRex.Graphic.helpers;
 using PrinterDTO2;
 using Xunit;
 
@@ -64,6 +66,14 @@ namespace EldaRex.Tests
             var lines = text.Split('\n').Select(l => l.Trim()).ToList();
             Assert.Contains(lines, l => l.StartsWith("Delivered to") && !l.Contains("ring twice"));
             Assert.Contains(lines, l => l.EndsWith("ring twice"));
+        }
+
+        [Fact]
+        public void Text_is_measured_in_its_own_font_size_and_weight()
+        {
+            using (var normal = new Font("Arial", 9))
+            using (var total = new Font("Arial", 18, FontStyle.Bold))
+                Assert.True(TextTruncator.TextSize("Total to pay", total) > 1.5f * TextTruncator.TextSize("Total to pay", normal));
         }
 
         [Theory]

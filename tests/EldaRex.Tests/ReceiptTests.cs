@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using PrinterDTO2;
 using Xunit;
 
@@ -12,6 +13,7 @@ namespace EldaRex.Tests
             return new PrintInvoiceReturn
             {
                 Number = "R-2026-5",
+                SourceInvoiceNumber = "2026-POS1-000042",
                 InvReturnDate = Data.Day,
                 Items = new List<PrintInvoiceReturnItem>
                 {
@@ -54,8 +56,12 @@ namespace EldaRex.Tests
         public void PrintInvoiceReturn_prints_the_returned_items_and_total()
         {
             var printer = Printers.Open();
-            var text = Printers.Pdf(() => printer.PrintInvoiceReturn(Return()));
-            Assert.Contains("R-2026-5", text);
+            var invoiceReturn = Return();
+            invoiceReturn.Comment = "Reference0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghij";
+            var text = Printers.Pdf(() => printer.PrintInvoiceReturn(invoiceReturn));
+            Assert.Contains("Invoice return number: R-2026-5", text);
+            Assert.Contains("For invoice number: 2026-POS1-000042", text);
+            Assert.Contains(invoiceReturn.Comment, Regex.Replace(text, @"-\s*\n\s*", ""));
             Assert.Contains("Espresso", text);
             Assert.Contains("Orange juice", text);
             Assert.Contains("6.50", text);
@@ -99,6 +105,25 @@ namespace EldaRex.Tests
             Assert.Contains("CARD-5521", text);
             Assert.Contains("Sunbed 10 min", text);
             Assert.Contains("Sunbed 20 min", text);
+        }
+
+        [Fact]
+        public void Staff_printed_at_the_top_shows_the_staff_name()
+        {
+            var printer = Printers.Open(p => { p.StaffPrint = true; p.StaffPrintLoc = 1; p.StaffPrefix = "Served by:"; p.AsyncPrinters.Add(Printers.Kitchen); });
+            var pdfs = Printers.Pdfs(() => printer.ClonePrintInvoice(Data.Invoice(), false, true, false, false, true), Printers.Pos, Printers.Kitchen);
+            Assert.Contains("Served by: Ana Novak", Assert.Single(pdfs[Printers.Pos]));
+            Assert.Contains("Served by: Ana Novak", Assert.Single(pdfs[Printers.Kitchen]));
+            Func<bool>[] jobs =
+            {
+                () => printer.PrintDeliveryNote(Data.Invoice(), false, true, false),
+                () => printer.PrintInvoiceReturn(Return()),
+                () => printer.CashRegisterPrint(Data.Bill()),
+                () => printer.PrintStoreCredit(StoreCredit()),
+                () => printer.PrintCoupon(Coupon())
+            };
+            foreach (var job in jobs)
+                Assert.Contains("Served by: Ana Novak", Printers.Pdf(job));
         }
 
         [Fact]

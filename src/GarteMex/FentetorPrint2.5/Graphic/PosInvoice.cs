@@ -55,7 +55,7 @@ namespace EldaRex.Graphic
                     printerSet.StaffPrefix = Localize.DefaultStaffLinePrefix;
                 }
                 if (printerSet.StaffPrintLoc == 1) {
-                    PosPrinterHelpers.PrintTextAlign(ref _printParams, printerSet.StaffPrefix, (PrintAlign)printerSet.StaffPrintAlign);
+                    PosPrinterHelpers.PrintTextAlign(ref _printParams, printerSet.StaffPrefix + " " + _inv.StaffName, (PrintAlign)printerSet.StaffPrintAlign);
                     _printParams.YPos += 5;
                 }
 

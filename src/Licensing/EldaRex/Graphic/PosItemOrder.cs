@@ -41,7 +41,7 @@ namespace EldaRex.Graphic
 
                 if (printerSet.StaffPrint && printerSet.StaffPrintLoc == 1)
                 {
-                    PosPrinterHelpers.PrintTextAlign(ref _printParams,printerSet.StaffPrefix, (PrintAlign)printerSet.StaffPrintAlign, false);
+                    PosPrinterHelpers.PrintTextAlign(ref _printParams,printerSet.StaffPrefix + " " + _inv.StaffName, (PrintAlign)printerSet.StaffPrintAlign, true);
                     _printParams.YPos += 5;
                 }
 

@@ -44,7 +44,7 @@ namespace EldaRex.Graphic
 
                 if (printerSet.StaffPrintLoc == 1)
                 {
-                    PosPrinterHelpers.PrintTextAlign(ref _printParams, printerSet.StaffPrefix, (PrintAlign)printerSet.StaffPrintAlign, false);
+                    PosPrinterHelpers.PrintTextAlign(ref _printParams, printerSet.StaffPrefix + " " + _coupon.StaffName, (PrintAlign)printerSet.StaffPrintAlign, true);
                     _printParams.YPos += 5;
                 }
 
