@@ -205,7 +205,7 @@ namespace EldaRex.Line
                         left = Localize.CreditBefore;
                         right = quabenix.CreditBefor.ToString("C2");
                         LinePrintHelper.PrintLeftAndRight(port, left, right, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport);
-                        left = Localize.PointsAfter;
+                        left = Localize.CreditAfter;
                         right = quabenix.CreditAfter.ToString("C2");
                         LinePrintHelper.PrintLeftAndRight(port, left, right, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport);
 

@@ -116,7 +116,7 @@ namespace EldaRex.Line
             {
                 var taxRate = t.TaxRate.ToString("N2") + "%";
                 var hz = t.TaxBase.ToString("N2");
-                var davcnaStopnja = string.Format(Localize.PercentFormat, t.TaxAmount);
+                var davcnaStopnja = string.Format(Localize.MoneyFormat, t.TaxAmount);
                 var zz = t.Total.ToString("N2");
 
                 LinePrintHelper.PrintTab(port, taxRate, hz, davcnaStopnja, zz, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport,
@@ -126,6 +126,8 @@ namespace EldaRex.Line
 
         private void PrintInvoices(IPrintLines port)
         {
+            if (!_inv.Any())
+                return;
             LinePrintHelper.GoToNextLine(port);
 
             LinePrintHelper.PrintLineAligned(port,

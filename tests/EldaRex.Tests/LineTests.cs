@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using PrinterDTO2;
@@ -92,6 +93,9 @@ namespace EldaRex.Tests
             Assert.Contains("180.40", text);
             Assert.Contains("36.00", text);
             Assert.Equal(EpsonCut, bytes.Skip(bytes.Length - 2));
+            var noInvoices = Text(Printers.Serial(() => Serial().PrintDayReportOld(day.Diary, day.TurnOver, day.ByPaymentType, new List<PosInvSummary>(), day.Taxes, "Marko Kos", true)));
+            Assert.Contains("180.40", noInvoices);
+            Assert.Contains("9.50%", noInvoices);
         }
 
         [Fact]

@@ -90,7 +90,7 @@ namespace EldaRex.Line
             {
                 var taxRate = taxRateSumItem.TaxRate.ToString("N2") + "%";
                 var netSale = taxRateSumItem.TaxBase.ToString("N2");
-                var taxSale = string.Format(Localize.PercentFormat, taxRateSumItem.TaxAmount);
+                var taxSale = string.Format(Localize.MoneyFormat, taxRateSumItem.TaxAmount);
                 var totalSale = taxRateSumItem.Total.ToString("N2");
                 LinePrintHelper.PrintTab(port, taxRate, netSale, taxSale, totalSale, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport,
                     PrintAlign.Left, PrintAlign.Right, PrintAlign.Right, PrintAlign.Right);
