@@ -19,6 +19,11 @@ namespace EldaRex.Graphic.helpers
         private static Graphics _graphics;
         private static Graphics GraphicsToM => _graphics ?? (_graphics = Graphics.FromImage(FakeImage));
 
+        private static string FontKey(string name, float size, FontStyle style, GraphicsUnit unit)
+        {
+            return name + " " + size + " " + style + " " + unit;
+        }
+
         public static string TruncateText(string text, int textMaxWidth, string fontName, float fontSizeInPixels,
             PrintPageEventArgs ev)
         {
@@ -42,7 +47,7 @@ namespace EldaRex.Graphic.helpers
                 throw new ArgumentException();
             }
 
-            var fontKey = fontName + " " + fontSizeInPixels + (isFontBold ? " Bold" : " Regular") + " Pixel";
+            var fontKey = FontKey(fontName, fontSizeInPixels, isFontBold ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
             if (!FontDict.TryGetValue(fontKey, out var charDict))
             {
                 FontDict.Add(fontKey, new Dictionary<char, float>());
@@ -89,7 +94,7 @@ namespace EldaRex.Graphic.helpers
                 throw new ArgumentException();
             }
 
-            var fontKey = fontName + " " + fontSizeInPixels + (isFontBold ? " Bold" : " Regular") + " Pixel";
+            var fontKey = FontKey(fontName, fontSizeInPixels, isFontBold ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
             if (!FontDict.TryGetValue(fontKey, out var charDict))
             {
                 FontDict.Add(fontKey, new Dictionary<char, float>());
@@ -144,7 +149,7 @@ namespace EldaRex.Graphic.helpers
                 throw new ArgumentException();
             }
 
-            var fontKey = fontName + " " + fontSizeInPixels + (isFontBold ? " Bold" : " Regular") + " Pixel";
+            var fontKey = FontKey(fontName, fontSizeInPixels, isFontBold ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
             if (!FontDict.TryGetValue(fontKey, out var charDict))
             {
                 FontDict.Add(fontKey, new Dictionary<char, float>());
@@ -221,7 +226,7 @@ namespace EldaRex.Graphic.helpers
         }
         public static float GetCharWidth(char c, Font f)
         {
-            var fontKey = f.Name + " " + f.Size + " " + f.Style + " " + f.Unit;
+            var fontKey = FontKey(f.Name, f.Size, f.Style, f.Unit);
             if (!FontDict.TryGetValue(fontKey, out var d))
             {
                 FontDict.Add(fontKey, new Dictionary<char, float>());
@@ -232,7 +237,7 @@ namespace EldaRex.Graphic.helpers
 
         public static float TextSize(string text, Font f)
         {
-            var fontKey = f.Name + " " + f.Size + " " + f.Style + " " + f.Unit;
+            var fontKey = FontKey(f.Name, f.Size, f.Style, f.Unit);
             if (!FontDict.TryGetValue(fontKey, out var d))
             {
                 FontDict.Add(fontKey, new Dictionary<char, float>());
