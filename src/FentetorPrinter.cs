@@ -208,9 +208,9 @@ namespace EldaRex
             {
                 if (!SettingsMng.PosPrinterSettings.PrinterName.Contains(GenericPrinterFilter1) || !SettingsMng.PosPrinterSettings.PrinterName.Contains(GenericPrinterFilter2))
                 {
-                    using (var billPrint = new MonthTaxes(taxesMonth))
+                    using (var taxesPrint = new MonthTaxes(taxesMonth))
                     {
-                        var pnt = new GraphicPrinter(SettingsMng.PosPrinterSettings, billPrint);
+                        var pnt = new GraphicPrinter(SettingsMng.PosPrinterSettings, taxesPrint);
                         return pnt.Print();
                     }
                 }
@@ -429,17 +429,17 @@ namespace EldaRex
         {
             if (!(inv is ETaxInvoice))
             {
-                Log.Error("Error PrintInvoice - FentetorPrinter Only EtaxInvoices allowed");
+                Log.Error("Error ClonePrintInvoice - FentetorPrinter Only EtaxInvoices allowed");
                 return false;
             }
             if ((inv as ETaxInvoice).Copy < 0)
             {
-                Log.Error("Error PrintInvoice - Invalid copy counter");
+                Log.Error("Error ClonePrintInvoice - Invalid copy counter");
                 return false;
             }
             if (SettingsMng.PosPrinterSettings == null || SettingsMng.SerialPrinterSettings == null)
             {
-                Log.Error("Error PrintInvoice - FentetorPrinter PosPrinterSettings or SerialPrinterSettings is null ");
+                Log.Error("Error ClonePrintInvoice - FentetorPrinter PosPrinterSettings or SerialPrinterSettings is null ");
                 return false;
             }
             if (!_printByLines && !SettingsMng.PosPrinterSettings.PrintToSerial)
@@ -483,16 +483,14 @@ namespace EldaRex
                                 compact, asyncPrinter));
                         }
 
-                        var allTaks = tasks.ToArray();
-
-                        Task.WaitAll(allTaks);
+                        Task.WaitAll(tasks.ToArray());
                         return tasks.All(x => x.Result);
                     }
 
 
                 }
             }
-            Log.Error("Error PrintInvoice - FentetorPrinter ETax printing requires graphical printer ");
+            Log.Error("Error ClonePrintInvoice - FentetorPrinter ETax printing requires graphical printer ");
             return false;
         }
 
@@ -531,7 +529,7 @@ namespace EldaRex
         {
             if (SettingsMng.PosPrinterSettings == null || SettingsMng.SerialPrinterSettings == null)
             {
-                Log.Error("Error PrintStoreCredit - FentetorPrinter PosPrinterSettings or SerialPrinterSettings is null ");
+                Log.Error("Error PrintCoupon - FentetorPrinter PosPrinterSettings or SerialPrinterSettings is null ");
                 return false;
             }
 
@@ -539,9 +537,9 @@ namespace EldaRex
             {
                 if (!SettingsMng.PosPrinterSettings.PrinterName.Contains(GenericPrinterFilter1) || !SettingsMng.PosPrinterSettings.PrinterName.Contains(GenericPrinterFilter2))
                 {
-                    using (var crePrint = new PosCoupon(SettingsMng, toPrint))
+                    using (var couponPrint = new PosCoupon(SettingsMng, toPrint))
                     {
-                        var pnt = new GraphicPrinter(SettingsMng.PosPrinterSettings, crePrint);
+                        var pnt = new GraphicPrinter(SettingsMng.PosPrinterSettings, couponPrint);
                         return pnt.Print();
                     }
                 }
@@ -561,9 +559,9 @@ namespace EldaRex
             }
             try
             {
-                using (var crePrint = new SolariReport(SettingsMng, toPrint))
+                using (var solariPrint = new SolariReport(SettingsMng, toPrint))
                 {
-                    var pnt = new GraphicPrinter(SettingsMng.PosPrinterSettings, crePrint);
+                    var pnt = new GraphicPrinter(SettingsMng.PosPrinterSettings, solariPrint);
                     return pnt.Print();
                 }
             }

@@ -14,16 +14,16 @@ namespace EldaRex.Graphic
         private readonly string _altPrintName;
 
         private PrintDocument _printDocument;
-        private int pageLen;
-        int _customMargin = 16;
+        private int _pageLen;
+        private readonly int _customMargin = 16;
 
         internal GraphicPrinter(PosPrinterSettings printerSet, IPosPrint toPrint,string altPrintName=null)
         {
             _printerSet = printerSet;
             _toPrint = toPrint;
             _altPrintName = altPrintName;
-            if (_toPrint is InvoiceReportPrintV2)
-                (_toPrint as InvoiceReportPrintV2).Printer = this;
+            if (_toPrint is InvoiceReportPrintV2 reportV2)
+                reportV2.Printer = this;
         }
 
         internal bool Print()
@@ -34,7 +34,7 @@ namespace EldaRex.Graphic
                 {
                     pd.PrinterSettings.PrinterName = _altPrintName ?? _printerSet.PrinterName;
                     _printDocument = pd;
-                    pageLen = _printDocument.DefaultPageSettings.Bounds.Bottom - _customMargin;
+                    _pageLen = _printDocument.DefaultPageSettings.Bounds.Bottom - _customMargin;
                     _printDocument.PrintPage += pd_PrintPage;
                     _printDocument.Print();
                     _printDocument.PrintPage -= pd_PrintPage;
@@ -50,8 +50,7 @@ namespace EldaRex.Graphic
 
         public bool IsOutOfInPage(float currentY)
         {
-            var c = (int)currentY;
-            return pageLen < c;
+            return _pageLen < (int)currentY;
         }
 
  
