@@ -18,20 +18,20 @@ namespace EldaRex.Graphic
         private readonly PrintBill _bill;
         private readonly Dictionary<int, string> _billTypeOut = new Dictionary<int, string>()
                                                                 {
-                                                                    {1, Localize.CashFromInvoicesEnum},
-                                                                    {2, Localize.CashDepositEnum},
-                                                                    {3, Localize.CashWithdrawalEnum},
-                                                                    {4, Localize.CashReturnEnum},
-                                                                    {5, Localize.PresonalWithdrawalEnum},
-                                                                    {6, Localize.InvoiceReversalEnum},
-                                                                    {7, Localize.BillStoreCreditSale},
-                                                                    {8, Localize.BillCreditFromSoldStoreCredit},
-                                                                    {9, Localize.CreditMoveIntoNewYear},
-                                                                    {10, Localize.StoreCreditReversal}
+                                                                    {(int) BillsTypes.CashFromInvoices, Localize.CashFromInvoicesEnum},
+                                                                    {(int) BillsTypes.CashDeposit, Localize.CashDepositEnum},
+                                                                    {(int) BillsTypes.CashWithdrawal, Localize.CashWithdrawalEnum},
+                                                                    {(int) BillsTypes.CashReturn, Localize.CashReturnEnum},
+                                                                    {(int) BillsTypes.PresonalWithdrawal, Localize.PresonalWithdrawalEnum},
+                                                                    {(int) BillsTypes.InvoiceReversal, Localize.InvoiceReversalEnum},
+                                                                    {(int) BillsTypes.StoreCreditSale, Localize.BillStoreCreditSale},
+                                                                    {(int) BillsTypes.CreditFromSoldStoreCredit, Localize.BillCreditFromSoldStoreCredit},
+                                                                    {(int) BillsTypes.CreditMoveIntoNewYear, Localize.CreditMoveIntoNewYear},
+                                                                    {(int) BillsTypes.StoreCreditReversal, Localize.StoreCreditReversal}
 
                                                                 };
 
-        private PrintParams _printParms;
+        private PrintParams _printParams;
 
         #endregion
 
@@ -56,26 +56,20 @@ namespace EldaRex.Graphic
         public bool HasMorePages { get; set; }
         #endregion
 
-        #region Public Methods
-
-
-
-        #endregion
-
         public void Print(Graphics g, PosPrinterSettings printerSet)
         {
             try
             {
-                _printParms = new PrintParams(g, 0, 5, printerSet.PrintWidth, printerSet);
-                _printParms.YPos += 3;
+                _printParams = new PrintParams(g, 0, 5, printerSet.PrintWidth, printerSet);
+                _printParams.YPos += 3;
 
             #region Header
-                PosBasics.PrintHeader(printerSet, ref _printParms, printerSet.BoldLines, printerSet.LineAfterHeader);
-                _printParms.YPos += 5;
+                PosBasics.PrintHeader(printerSet, ref _printParams, printerSet.BoldLines, printerSet.LineAfterHeader);
+                _printParams.YPos += 5;
                 if (printerSet.StaffPrint && printerSet.StaffPrintLoc == 1)
                 {
-                    PosPrinterHelpers.PrintTextAlign(ref _printParms, printerSet.StaffPrefix + " " + _bill.StaffName, (PrintAlign)printerSet.StaffPrintAlign, true);
-                    _printParms.YPos += 5;
+                    PosPrinterHelpers.PrintTextAlign(ref _printParams, printerSet.StaffPrefix + " " + _bill.StaffName, (PrintAlign)printerSet.StaffPrintAlign, true);
+                    _printParams.YPos += 5;
                 }
             #endregion
 
@@ -83,41 +77,41 @@ namespace EldaRex.Graphic
 
 
 
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.BillHeading, PrintAlign.Left, true);
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.BillNumber+ _bill.Number, PrintAlign.Left, true);
-                _printParms.YPos += 5;
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.PosInvoiceDate + _bill.DateBill.ToShortDateString(), PrintAlign.Left, false);
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.PosInvoiceTime + _bill.DateBill.ToShortTimeString(), PrintAlign.Right, true);
-                _printParms.YPos += 3;
-                PosPrinterHelpers.DrawLine(ref _printParms);
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.BillHeading, PrintAlign.Left, true);
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.BillNumber+ _bill.Number, PrintAlign.Left, true);
+                _printParams.YPos += 5;
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.PosInvoiceDate + _bill.DateBill.ToShortDateString(), PrintAlign.Left, false);
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.PosInvoiceTime + _bill.DateBill.ToShortTimeString(), PrintAlign.Right, true);
+                _printParams.YPos += 3;
+                PosPrinterHelpers.DrawLine(ref _printParams);
 
-                _printParms.GoToNextLine();
+                _printParams.GoToNextLine();
 
-                var temp = TextTruncator.TruncateText(_billTypeOut[(int)_bill.BillTypeID], (int)(_printParms.Width - 30), _printParms);
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, temp, PrintAlign.Left, true);
-                PosPrinterHelpers.DrawLine(ref _printParms);
+                var billType = TextTruncator.TruncateText(_billTypeOut[(int)_bill.BillTypeID], (int)(_printParams.Width - 30), _printParams);
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, billType, PrintAlign.Left, true);
+                PosPrinterHelpers.DrawLine(ref _printParams);
 
 
-                PosPrinterHelpers.PrintTextLine(ref _printParms, Localize.PosTotalToPay, false);
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, _bill.Cash.ToString("C2"), PrintAlign.Right, true);
-                _printParms.GoToNextLine();
+                PosPrinterHelpers.PrintTextLine(ref _printParams, Localize.PosTotalToPay, false);
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, _bill.Cash.ToString("C2"), PrintAlign.Right, true);
+                _printParams.GoToNextLine();
 
                 if (printerSet.StaffPrint && printerSet.StaffPrintLoc == -1)
                 {
-                    var zap = printerSet.StaffPrefix + " " + _bill.StaffName;
-                    if (TextTruncator.TextSize(zap, _printParms.PrintFont) < _printParms.Width)
+                    var staffLine = printerSet.StaffPrefix + " " + _bill.StaffName;
+                    if (TextTruncator.TextSize(staffLine, _printParams.PrintFont) < _printParams.Width)
                     {
-                        PosPrinterHelpers.PrintTextAlign(ref _printParms, zap, (PrintAlign) printerSet.StaffPrintAlign,true);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, staffLine, (PrintAlign) printerSet.StaffPrintAlign,true);
                     }
                     else
                     {
-                        PosPrinterHelpers.PrintTextAlign(ref _printParms, printerSet.StaffPrefix, (PrintAlign)printerSet.StaffPrintAlign, true);
-                        zap = TextTruncator.TruncateText(_bill.StaffName,(int) _printParms.Width, _printParms);
-                        PosPrinterHelpers.PrintTextAlign(ref _printParms, zap, (PrintAlign)printerSet.StaffPrintAlign, true);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, printerSet.StaffPrefix, (PrintAlign)printerSet.StaffPrintAlign, true);
+                        staffLine = TextTruncator.TruncateText(_bill.StaffName,(int) _printParams.Width, _printParams);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, staffLine, (PrintAlign)printerSet.StaffPrintAlign, true);
                     }
 
 
-                    _printParms.YPos += 5;
+                    _printParams.YPos += 5;
                 }
             }
             catch (Exception ex)
@@ -129,9 +123,9 @@ namespace EldaRex.Graphic
 
         protected virtual void Dispose(bool disposing)
         {
-            if (disposing && _printParms != null)
+            if (disposing && _printParams != null)
             {
-                _printParms.Dispose();
+                _printParams.Dispose();
             }
         }
     }

@@ -15,16 +15,16 @@ namespace EldaRex.Graphic
         private PrintParams _pParams;
 
         private readonly Dictionary<int, string> _billTypeOut = new Dictionary<int, string> {
-            { 1, Localize.CashFromInvoicesEnum },
-            { 2, Localize.CashDepositEnum },
-            { 3, Localize.CashWithdrawalEnum },
-            { 4, Localize.CashReturnEnum },
-            { 5, Localize.PresonalWithdrawalEnum },
-            { 6, Localize.BillReversalEnum },
-            { 7, Localize.BillStoreCreditSale },
-            { 8, Localize.BillCreditFromSoldStoreCredit },
-            { 9, Localize.CreditMoveIntoNewYear },
-            { 10, Localize.StoreCreditReversal }
+            { (int) BillsTypes.CashFromInvoices, Localize.CashFromInvoicesEnum },
+            { (int) BillsTypes.CashDeposit, Localize.CashDepositEnum },
+            { (int) BillsTypes.CashWithdrawal, Localize.CashWithdrawalEnum },
+            { (int) BillsTypes.CashReturn, Localize.CashReturnEnum },
+            { (int) BillsTypes.PresonalWithdrawal, Localize.PresonalWithdrawalEnum },
+            { (int) BillsTypes.InvoiceReversal, Localize.BillReversalEnum },
+            { (int) BillsTypes.StoreCreditSale, Localize.BillStoreCreditSale },
+            { (int) BillsTypes.CreditFromSoldStoreCredit, Localize.BillCreditFromSoldStoreCredit },
+            { (int) BillsTypes.CreditMoveIntoNewYear, Localize.CreditMoveIntoNewYear },
+            { (int) BillsTypes.StoreCreditReversal, Localize.StoreCreditReversal }
         };
 
         internal CashRegEndReport(CashRegisterEndDto cashRegisterEndDto, bool printServicePrdSum, List<StoreCreditSummaryByPaymentDto> storeCredits)

@@ -71,7 +71,7 @@ namespace EldaRex.Graphic
             PrintSummeryByPaymentTypes(_pParams);
 
             if(_printServicePrdSum)
-                PrintTrunOver(_pParams);
+                PrintTurnOver(_pParams);
             SharedPrints.PrintInvoices(_pParams, EndOfDayDto.Invoices);
             SharedPrints.PrintStockByType(_pParams, EndOfDayDto.StockSumByType);
             SharedPrints.PrintStockByPrds(_pParams, EndOfDayDto.StockSumByPrd);
@@ -95,7 +95,7 @@ namespace EldaRex.Graphic
             pParams.GoToNextLine();
         }
 
-        private void PrintTrunOver(PrintParams pParams)
+        private void PrintTurnOver(PrintParams pParams)
         {
             pParams.YPos += 16;
             pParams.UseInvoiceNumFont();

@@ -110,7 +110,7 @@ namespace EldaRex.Graphic
             }
             catch (Exception e)
             {
-                Log.Error(e, "Error  Print - InvoiceReportPrint ");
+                Log.Error(e, "Error  Print - InvoiceReportPrintV2 ");
                 throw;
             }
         }

@@ -13,7 +13,7 @@ namespace EldaRex.Graphic
         private static readonly Logger Log = LogManager.GetCurrentClassLogger();
         private readonly PrintInvoiceReturn _inv;
         private readonly SettingsManager _settingsManager;
-        private PrintParams _printParms;
+        private PrintParams _printParams;
 
         public InvoiceReturn(SettingsManager settingsManager, PrintInvoiceReturn inv)
         {
@@ -33,39 +33,38 @@ namespace EldaRex.Graphic
         {
             try
             {
-                _printParms = new PrintParams(g, 0, 5, printerSet.PrintWidth, printerSet);
-                _printParms.YPos = (_printParms.YPos + 3);
-                PosBasics.PrintHeader(printerSet, ref _printParms, printerSet.BoldLines,printerSet.LineAfterHeader);
-                _printParms.GoToNextLine();
+                _printParams = new PrintParams(g, 0, 5, printerSet.PrintWidth, printerSet);
+                _printParams.YPos += 3;
+                PosBasics.PrintHeader(printerSet, ref _printParams, printerSet.BoldLines,printerSet.LineAfterHeader);
+                _printParams.GoToNextLine();
 
-                _printParms.GoToNextLine();
+                _printParams.GoToNextLine();
 
                 if (printerSet.StaffPrint && printerSet.StaffPrintLoc == 1)
                 {
-                    PosPrinterHelpers.PrintTextAlign(ref _printParms, printerSet.StaffPrefix + " " + _inv.StaffName, (PrintAlign) printerSet.StaffPrintAlign, true);
-                    _printParms.YPos += 5;
+                    PosPrinterHelpers.PrintTextAlign(ref _printParams, printerSet.StaffPrefix + " " + _inv.StaffName, (PrintAlign) printerSet.StaffPrintAlign, true);
+                    _printParams.YPos += 5;
                 }
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.PosInvoiceReturnNumber + _inv.Number, PrintAlign.Left, true);
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.PosInvoiceReturnSourceNumber + _inv.SourceInvoiceNumber, PrintAlign.Left, true);
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.PosInvoiceReturnNumber + _inv.Number, PrintAlign.Left, true);
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.PosInvoiceReturnSourceNumber + _inv.SourceInvoiceNumber, PrintAlign.Left, true);
               
-                _printParms.YPos += 5;
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.PosInvoiceDate + _inv.InvReturnDate.ToShortDateString(),
+                _printParams.YPos += 5;
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.PosInvoiceDate + _inv.InvReturnDate.ToShortDateString(),
                     PrintAlign.Left, false);
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.PosInvoiceTime + _inv.InvReturnDate.ToShortTimeString(),
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.PosInvoiceTime + _inv.InvReturnDate.ToShortTimeString(),
                     PrintAlign.Right, true);
 
-                _printParms.YPos += 3;
-                PosPrinterHelpers.DrawLine(ref _printParms);
+                _printParams.YPos += 3;
+                PosPrinterHelpers.DrawLine(ref _printParams);
 
                 foreach (PrintInvoiceReturnItem itm in _inv.Items)
                 {
-                    if (itm is Pos2InvoiceReturnItem)
+                    if (itm is Pos2InvoiceReturnItem v2Prod)
                     {
-                        var v2Prod = itm as Pos2InvoiceReturnItem;
                         if (printerSet.PrintProductNumbers)
-                            PosPrinterHelpers.PrintTextLine(ref _printParms, v2Prod.ProductNumber + " (" + v2Prod.Quantity + " " + (string.IsNullOrEmpty(v2Prod.Unit)?Localize.PosQuantity:v2Prod.Unit) + ")",true);
+                            PosPrinterHelpers.PrintTextLine(ref _printParams, v2Prod.ProductNumber + " (" + v2Prod.Quantity + " " + (string.IsNullOrEmpty(v2Prod.Unit)?Localize.PosQuantity:v2Prod.Unit) + ")",true);
                         else
-                        PosPrinterHelpers.PrintTextLine(ref _printParms, v2Prod.Quantity + " " +
+                        PosPrinterHelpers.PrintTextLine(ref _printParams, v2Prod.Quantity + " " +
                                                   (string.IsNullOrEmpty(v2Prod.Unit)
                                                       ? Localize.PosQuantity
                                                       : v2Prod.Unit), true);
@@ -73,14 +72,14 @@ namespace EldaRex.Graphic
                     else
                     {
                         if (printerSet.PrintProductNumbers)
-                            PosPrinterHelpers.PrintTextLine(ref _printParms, itm.ProductNumber + " (" + itm.Quantity + " " + Localize.PosQuantity + ")", true);
+                            PosPrinterHelpers.PrintTextLine(ref _printParams, itm.ProductNumber + " (" + itm.Quantity + " " + Localize.PosQuantity + ")", true);
                         else
-                            PosPrinterHelpers.PrintTextLine(ref _printParms, itm.Quantity + " " + Localize.PosQuantity, true);
+                            PosPrinterHelpers.PrintTextLine(ref _printParams, itm.Quantity + " " + Localize.PosQuantity, true);
                     }
                     
 
-                    var text = TextTruncator.TruncateText(itm.ProductName, (int) (_printParms.Width - 30), _printParms);
-                    PosPrinterHelpers.PrintTextLine(ref _printParms, text, false);
+                    var text = TextTruncator.TruncateText(itm.ProductName, (int) (_printParams.Width - 30), _printParams);
+                    PosPrinterHelpers.PrintTextLine(ref _printParams, text, false);
 
                     decimal itemPriceSum;
                     if (_inv.Taxed)
@@ -91,64 +90,64 @@ namespace EldaRex.Graphic
                     {
                         itemPriceSum = itm.PriceSum;
                     }
-                    PosPrinterHelpers.PrintTextAlign(ref _printParms, itemPriceSum.ToString("C2"), PrintAlign.Right, true);
+                    PosPrinterHelpers.PrintTextAlign(ref _printParams, itemPriceSum.ToString("C2"), PrintAlign.Right, true);
                 }
-                _printParms.GoToNextLine();
-                PosPrinterHelpers.DrawLine(ref _printParms);
-                _printParms.YPos += 5;
-                PosPrinterHelpers.PrintTextLine(ref _printParms, Localize.PosTotalReturned, false);
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, _inv.Total.ToString("C2"), PrintAlign.Right, true);
-                _printParms.GoToNextLine();
+                _printParams.GoToNextLine();
+                PosPrinterHelpers.DrawLine(ref _printParams);
+                _printParams.YPos += 5;
+                PosPrinterHelpers.PrintTextLine(ref _printParams, Localize.PosTotalReturned, false);
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, _inv.Total.ToString("C2"), PrintAlign.Right, true);
+                _printParams.GoToNextLine();
                 if (_inv.Taxed)
                 {
-                    PosBasics.PrintTaxes(ref _printParms, _inv.Taxes, _inv.Total == 0, printerSet.PrintWidth > printerSet.SmallBigDelimiter, true, false);
-                    _printParms.GoToNextLine();
+                    PosBasics.PrintTaxes(ref _printParams, _inv.Taxes, _inv.Total == 0, printerSet.PrintWidth > printerSet.SmallBigDelimiter, true, false);
+                    _printParams.GoToNextLine();
                 }
                 else
                 {
-                    PosPrinterHelpers.PrintTextLine(ref _printParms, Localize.NoDDVStatmentPart1, true);
-                    PosPrinterHelpers.PrintTextLine(ref _printParms, Localize.NoDDVStatmentPart2, true);
-                    PosPrinterHelpers.PrintTextLine(ref _printParms, Localize.NoDDVStatmentPart3, true);
-                    _printParms.YPos = (_printParms.YPos + 3);
+                    PosPrinterHelpers.PrintTextLine(ref _printParams, Localize.NoDDVStatmentPart1, true);
+                    PosPrinterHelpers.PrintTextLine(ref _printParams, Localize.NoDDVStatmentPart2, true);
+                    PosPrinterHelpers.PrintTextLine(ref _printParams, Localize.NoDDVStatmentPart3, true);
+                    _printParams.YPos += 3;
                 }
 
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.PaymentType + _inv.PaymentTypeName, PrintAlign.Left, true);
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.PaymentType + _inv.PaymentTypeName, PrintAlign.Left, true);
                 if (printerSet.StaffPrint && printerSet.StaffPrintLoc == -1)
                 {
                     var termLine = printerSet.StaffPrefix + " " + _inv.StaffName;
-                    if (TextTruncator.TextSize(termLine, _printParms.PrintFont) < _printParms.Width)
+                    if (TextTruncator.TextSize(termLine, _printParams.PrintFont) < _printParams.Width)
                     {
-                        PosPrinterHelpers.PrintTextAlign(ref _printParms, termLine, (PrintAlign) printerSet.StaffPrintAlign, true);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, termLine, (PrintAlign) printerSet.StaffPrintAlign, true);
                     }
                     else
                     {
-                        PosPrinterHelpers.PrintTextAlign(ref _printParms, printerSet.StaffPrefix, (PrintAlign) printerSet.StaffPrintAlign, true);
-                        termLine = TextTruncator.TruncateText(_inv.StaffName, (int) _printParms.Width, _printParms);
-                        PosPrinterHelpers.PrintTextAlign(ref _printParms, termLine, (PrintAlign) printerSet.StaffPrintAlign, true);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, printerSet.StaffPrefix, (PrintAlign) printerSet.StaffPrintAlign, true);
+                        termLine = TextTruncator.TruncateText(_inv.StaffName, (int) _printParams.Width, _printParams);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, termLine, (PrintAlign) printerSet.StaffPrintAlign, true);
                     }
-                    _printParms.YPos = (_printParms.YPos + 5);
+                    _printParams.YPos += 5;
                 }
                 if (!string.IsNullOrEmpty(_inv.Comment))
                 {
-                    if (TextTruncator.TextSize(_inv.Comment,_printParms.PrintFont)>printerSet.PrintWidth)
+                    if (TextTruncator.TextSize(_inv.Comment,_printParams.PrintFont)>printerSet.PrintWidth)
                     {
-                       var coms= TextTruncator.SplitIntoLines(_inv.Comment, printerSet.PrintWidth,_printParms.PrintFont);
+                       var coms= TextTruncator.SplitIntoLines(_inv.Comment, printerSet.PrintWidth,_printParams.PrintFont);
                         foreach (var com in coms)
                         {
                             if (String.IsNullOrEmpty(com))
                                 break;
-                            PosPrinterHelpers.PrintTextAlign(ref _printParms, com,PrintAlign.Left,true); 
+                            PosPrinterHelpers.PrintTextAlign(ref _printParams, com,PrintAlign.Left,true); 
                         }
                     }
                     else
                     {
-                      PosPrinterHelpers.PrintTextAlign(ref _printParms, _inv.Comment,PrintAlign.Left,true);  
+                      PosPrinterHelpers.PrintTextAlign(ref _printParams, _inv.Comment,PrintAlign.Left,true);  
                     }
                 }
 
                 foreach (string s in printerSet.Footer.Lines)
                 {
-                    PosPrinterHelpers.PrintTextAlign(ref _printParms, s, (PrintAlign) printerSet.Footer.Alingment, true);
+                    PosPrinterHelpers.PrintTextAlign(ref _printParams, s, (PrintAlign) printerSet.Footer.Alingment, true);
                 }
             }
             catch (Exception ex)
@@ -161,8 +160,8 @@ namespace EldaRex.Graphic
         {
             if (disposing)
             {
-                if (_printParms != null)
-                    _printParms.Dispose();
+                if (_printParams != null)
+                    _printParams.Dispose();
             }
         }
     }

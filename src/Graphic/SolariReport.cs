@@ -34,17 +34,17 @@ namespace EldaRex.Graphic
             try
             {
                 _printParams = new PrintParams(g, 0, 5, printerSet.PrintWidth, printerSet);
-                _printParams.YPos = (_printParams.YPos + 3);
+                _printParams.YPos += 3;
                 PosBasics.PrintHeader(printerSet, ref _printParams, printerSet.BoldLines, false);
 
-                _printParams.YPos = (_printParams.YPos + 3);
-                _printParams.YPos = (_printParams.YPos + 5);
+                _printParams.YPos += 3;
+                _printParams.YPos += 5;
                 _printParams.UseTotalFont();
                 PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.SolariReportTitle,PrintAlign.Left,true);
                 _printParams.UseNormalFont();
                 _printParams.YPos += 8;
                 PosPrinterHelpers.DrawLine(ref _printParams);
-                _printParams.YPos = (_printParams.YPos + 5);
+                _printParams.YPos += 5;
                 _printParams.UseInvoiceNumFont();
                 PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.SolariReportCardNumber + ":" + _report.CardNumber, PrintAlign.Left, true);
                 _printParams.UseNormalFont();
@@ -80,7 +80,7 @@ namespace EldaRex.Graphic
             }
             catch (Exception ex)
             {
-                Log.Error(ex, "Error Print - PosÇoupon ");
+                Log.Error(ex, "Error Print - SolariReport ");
                 throw;
             }
         }

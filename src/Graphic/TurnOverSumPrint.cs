@@ -14,7 +14,7 @@ namespace EldaRex.Graphic
         readonly TaxPeriodSummary _taxSummary;
         readonly TaxPeriodSummary _taxSummary76A;
         readonly TurnOverSummaryDto _toPrintSummery;
-        private PrintParams _printParms;
+        private PrintParams _printParams;
 
         public TurnOverSumPrint(TurnOverSummaryDto toPrintSummery, TaxPeriodSummary taxSummary, TaxPeriodSummary taxSummary76a, StaffPeriodSummary staffPeriodSummary)
         {
@@ -38,68 +38,68 @@ namespace EldaRex.Graphic
         {
             try
             {
-                _printParms = new PrintParams(g, 0, 5, printerSet.PrintWidth, printerSet);
-                _printParms.YPos += 3;
-                PosBasics.PrintHeader(printerSet, ref _printParms, printerSet.BoldLines, printerSet.LineAfterHeader);
+                _printParams = new PrintParams(g, 0, 5, printerSet.PrintWidth, printerSet);
+                _printParams.YPos += 3;
+                PosBasics.PrintHeader(printerSet, ref _printParams, printerSet.BoldLines, printerSet.LineAfterHeader);
                 // space between header and the report period
-                _printParms.YPos += 5;
+                _printParams.YPos += 5;
                 if (!string.IsNullOrEmpty(_toPrintSummery.Title))
                 {
-                    _printParms.UseInvoiceNumFont();
-                    PosPrinterHelpers.PrintTextAlign(ref _printParms, _toPrintSummery.Title, PrintAlign.Left, true);
-                    _printParms.UseNormalFont();
+                    _printParams.UseInvoiceNumFont();
+                    PosPrinterHelpers.PrintTextAlign(ref _printParams, _toPrintSummery.Title, PrintAlign.Left, true);
+                    _printParams.UseNormalFont();
                 }
-                _printParms.UseInvoiceNumFont();
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.ReportPeriodHeader, PrintAlign.Left, true);
-                _printParms.UseNormalFont();
-                PosPrinterHelpers.PrintTextAlign(ref _printParms,
+                _printParams.UseInvoiceNumFont();
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.ReportPeriodHeader, PrintAlign.Left, true);
+                _printParams.UseNormalFont();
+                PosPrinterHelpers.PrintTextAlign(ref _printParams,
                     _toPrintSummery.FromDate.ToShortDateString() + " - " + _toPrintSummery.ToDate.ToShortDateString(),
                     PrintAlign.Left, true);
-                _printParms.UseInvoiceNumFont();
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, Localize.CapturedInvoices, PrintAlign.Left, true);
-                _printParms.UseNormalFont();
-                if (_printParms.Width > printerSet.SmallBigDelimiter)
+                _printParams.UseInvoiceNumFont();
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.CapturedInvoices, PrintAlign.Left, true);
+                _printParams.UseNormalFont();
+                if (_printParams.Width > printerSet.SmallBigDelimiter)
                 {
-                    PosPrinterHelpers.PrintTextAlign(ref _printParms,
+                    PosPrinterHelpers.PrintTextAlign(ref _printParams,
                         _toPrintSummery.FromInvoice + " - " + _toPrintSummery.ToInvoice,
                         PrintAlign.Left, true);
                 }
                 else
                 {
-                    PosPrinterHelpers.PrintTextAlign(ref _printParms,
+                    PosPrinterHelpers.PrintTextAlign(ref _printParams,
                         _toPrintSummery.FromInvoice + " - ",
                         PrintAlign.Left, true);
-                    PosPrinterHelpers.PrintTextAlign(ref _printParms,
+                    PosPrinterHelpers.PrintTextAlign(ref _printParams,
                         _toPrintSummery.ToInvoice,
                         PrintAlign.Left, true);
                 }
-                _printParms.YPos += 2;
-                PosPrinterHelpers.DrawLine(ref _printParms);
+                _printParams.YPos += 2;
+                PosPrinterHelpers.DrawLine(ref _printParams);
 
-                var line1 = TextTruncator.TruncateText(Localize.ReportSum, (int)(_printParms.Width - 30), _printParms);
-                PosPrinterHelpers.PrintTextLine(ref _printParms, line1, false);
-                PosPrinterHelpers.PrintTextAlign(ref _printParms, _toPrintSummery.Total.ToString("C2"), PrintAlign.Right,
+                var line1 = TextTruncator.TruncateText(Localize.ReportSum, (int)(_printParams.Width - 30), _printParams);
+                PosPrinterHelpers.PrintTextLine(ref _printParams, line1, false);
+                PosPrinterHelpers.PrintTextAlign(ref _printParams, _toPrintSummery.Total.ToString("C2"), PrintAlign.Right,
                     true);
 
 
-                _printParms.GoToNextLine();
+                _printParams.GoToNextLine();
 
-                SharedPrints.PrintTaxSummary(_printParms, printerSet, _taxSummary);
-                SharedPrints.PrintTaxSummary(_printParms, printerSet, _taxSummary76A, Localize.Tax76aSumHeader);
+                SharedPrints.PrintTaxSummary(_printParams, printerSet, _taxSummary);
+                SharedPrints.PrintTaxSummary(_printParams, printerSet, _taxSummary76A, Localize.Tax76aSumHeader);
 
                 #region PrintStaffSum
 
                 if (_staffPeriodSummary != null)
                 {
-                    PosBasics.PrintStaffSummery(ref _printParms, _staffPeriodSummary);
+                    PosBasics.PrintStaffSummery(ref _printParams, _staffPeriodSummary);
                 }
                 #endregion
 
-                PosBasics.PrintSummeryByPaymentTypes(ref _printParms, _toPrintSummery.ByPaymentType);
+                PosBasics.PrintSummeryByPaymentTypes(ref _printParams, _toPrintSummery.ByPaymentType);
             }
             catch (Exception ex)
             {
-                Log.Error(ex, "Error  Print - TrunOverSumPrint ");
+                Log.Error(ex, "Error  Print - TurnOverSumPrint ");
                 throw;
             }
         }
@@ -108,8 +108,8 @@ namespace EldaRex.Graphic
         protected virtual void Dispose(bool disposing)
         {
             if (disposing)
-                if (_printParms != null)
-                    _printParms.Dispose();
+                if (_printParams != null)
+                    _printParams.Dispose();
         }
     }
 }
