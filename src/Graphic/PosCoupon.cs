@@ -135,7 +135,7 @@ namespace EldaRex.Graphic
                     _printParams.GoToNextLine();
                     // BARCODE PRINT
 
-                    var collWriter = new BarcodeWriter
+                    var barcodeWriter = new BarcodeWriter
                     {
                         Format = _coupon.Number.Length == 8  ? BarcodeFormat.EAN_8 : BarcodeFormat.EAN_13,
                         Options = new ZXing.Common.EncodingOptions
@@ -145,8 +145,8 @@ namespace EldaRex.Graphic
                             Width = 192
                         }
                     };
-                    var collbvm = new Bitmap(collWriter.Write(_coupon.Number));
-                    PosPrinterHelpers.Draw(ref _printParams, collbvm, PrintAlign.Center, true);
+                    var barcodeBitmap = new Bitmap(barcodeWriter.Write(_coupon.Number));
+                    PosPrinterHelpers.Draw(ref _printParams, barcodeBitmap, PrintAlign.Center, true);
                     _printParams.GoToNextLine();
                 }
 
@@ -170,15 +170,14 @@ namespace EldaRex.Graphic
                     _printParams.YPos += 5;
                 }
 
-                var footerLines = printerSet.Footer.Lines;
-                foreach (var line in footerLines)
+                foreach (var line in printerSet.Footer.Lines)
                 {
                     PosPrinterHelpers.PrintTextAlign(ref _printParams, line, (PrintAlign)printerSet.Footer.Alingment, true);
                 }
             }
             catch (Exception e)
             {
-                Log.Error(e, "Error Print - PosÇoupon ");
+                Log.Error(e, "Error Print - PosCoupon ");
                 throw;
             }
         }

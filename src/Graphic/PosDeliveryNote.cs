@@ -65,19 +65,19 @@ namespace EldaRex.Graphic
                 
                 foreach (var item in _inv.Items)
                 {
-                    var lInvItem = item as QuabenixInvoiceItem;
-                    if (lInvItem != null)
+                    var quabenixItem = item as QuabenixInvoiceItem;
+                    if (quabenixItem != null)
                     {
-                        var unit = lInvItem.Unit;
+                        var unit = quabenixItem.Unit;
 
 
                         if (printerSet.PrintProductNumbers)
                         {
-                            PosPrinterHelpers.PrintTextAlign(ref _printParams, $"{lInvItem.ProductNumber}({lInvItem.Quantity.ToString("N2")} {unit}){Localize.CashPerUnit}{lInvItem.Price.ToString("C2")}/{unit}");
+                            PosPrinterHelpers.PrintTextAlign(ref _printParams, $"{quabenixItem.ProductNumber}({quabenixItem.Quantity.ToString("N2")} {unit}){Localize.CashPerUnit}{quabenixItem.Price.ToString("C2")}/{unit}");
                         }
                         else
                         {
-                            PosPrinterHelpers.PrintTextAlign(ref _printParams, $"{lInvItem.Quantity.ToString("N2")} {unit}{"("}{lInvItem.Price.ToString("C2")}/{unit}{")"}");
+                            PosPrinterHelpers.PrintTextAlign(ref _printParams, $"{quabenixItem.Quantity.ToString("N2")} {unit}({quabenixItem.Price.ToString("C2")}/{unit})");
                         }
 
                     }

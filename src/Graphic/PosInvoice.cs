@@ -17,7 +17,7 @@ namespace EldaRex.Graphic
         private readonly bool _multiLine;
         private readonly bool _printQuantities;
         private readonly bool _twoLineCodes;
-        private readonly bool noPaymentTypePrint;
+        private readonly bool _noPaymentTypePrint;
 
         public PosInvoice(ETaxInvoice inv, bool multiLine,bool printQuantities, bool twoLineCode = false, bool noPaymentTypePrint = false)
         {
@@ -25,7 +25,7 @@ namespace EldaRex.Graphic
             _multiLine = multiLine;
             _printQuantities = printQuantities;
             _twoLineCodes = twoLineCode;
-            this.noPaymentTypePrint = noPaymentTypePrint;
+            _noPaymentTypePrint = noPaymentTypePrint;
         }
 
 
@@ -195,7 +195,7 @@ namespace EldaRex.Graphic
                    
                 }
 
-                if (!noPaymentTypePrint) {
+                if (!_noPaymentTypePrint) {
                     PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.PaymentType + _inv.PaymentTypeName, PrintAlign.Left, true);
                     if (!string.IsNullOrEmpty(_inv.IBAN))
                         PosPrinterHelpers.PrintTextAlign(ref _printParams, _inv.IBAN, PrintAlign.Left, true);
@@ -205,54 +205,52 @@ namespace EldaRex.Graphic
 
 
                 // Daltatia specifika
-                if (_inv is DaltatiaInvoice) {
-                    var inv = _inv as DaltatiaInvoice;
-                    if (inv.Bonuses.ClientID > 1) {
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, inv.Bonuses.Heading, PrintAlign.Center, true);
+                if (_inv is DaltatiaInvoice daltatia) {
+                    if (daltatia.Bonuses.ClientID > 1) {
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, daltatia.Bonuses.Heading, PrintAlign.Center, true);
                         _printParams.YPos += 3;
                         PosPrinterHelpers.DrawLine(ref _printParams);
                         _printParams.YPos += 2;
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.DaltatiaMember + inv.Bonuses.ClientName, PrintAlign.Left, true);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.DaltatiaMember + daltatia.Bonuses.ClientName, PrintAlign.Left, true);
                         PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.PointsBefore, PrintAlign.Left, false);
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, inv.Bonuses.PointsBefore.ToString("N0"), PrintAlign.Right, true);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, daltatia.Bonuses.PointsBefore.ToString("N0"), PrintAlign.Right, true);
 
                         PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.PointsAfter, PrintAlign.Left, false);
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, inv.Bonuses.PointsAfter.ToString("N0"), PrintAlign.Right, true);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, daltatia.Bonuses.PointsAfter.ToString("N0"), PrintAlign.Right, true);
                         _printParams.YPos += 3;
-                        foreach (var x in inv.Bonuses.BonusLines) {
+                        foreach (var x in daltatia.Bonuses.BonusLines) {
                             PosPrinterHelpers.PrintTextAlign(ref _printParams, x, PrintAlign.Left, true);
                         }
                     }
                 }
 
                 // Quabenix specifika
-                if (_inv is QuabenixInvoice) {
-                    var inv = _inv as QuabenixInvoice;
-                    if (inv.ClientID > 1) {
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, inv.Heading, PrintAlign.Center, true);
+                if (_inv is QuabenixInvoice quabenix) {
+                    if (quabenix.ClientID > 1) {
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, quabenix.Heading, PrintAlign.Center, true);
                         _printParams.YPos += 3;
                         PosPrinterHelpers.DrawLine(ref _printParams);
                         _printParams.YPos += 2;
 
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.QuabenixWorker + inv.ClientName, PrintAlign.Left, true);
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.CardNumber + inv.CardNumber, PrintAlign.Left, true);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.QuabenixWorker + quabenix.ClientName, PrintAlign.Left, true);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.CardNumber + quabenix.CardNumber, PrintAlign.Left, true);
 
                         PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.CreditBefore, PrintAlign.Left, false);
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, inv.CreditBefor.ToString("C2"), PrintAlign.Right, true);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, quabenix.CreditBefor.ToString("C2"), PrintAlign.Right, true);
 
                         PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.CreditAfter, PrintAlign.Left, false);
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, inv.CreditAfter.ToString("C2"), PrintAlign.Right, true);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, quabenix.CreditAfter.ToString("C2"), PrintAlign.Right, true);
 
-                        if (inv.CompletedReservation != null) {
-                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.QuabenixReservationClosed + inv.CompletedReservation.Id, PrintAlign.Left, true);
-                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.ForDay + inv.CompletedReservation.ForDay.ToShortDateString() + Localize.QuabenixShift + inv.CompletedReservation.SelectedTime +
-                                " " + (inv.CompletedReservation.SelectedMeal == 5 ? Localize.QuabenixColdMeal : Localize.QuabenixMeal + " " + inv.CompletedReservation.SelectedMeal), PrintAlign.Left, true);
+                        if (quabenix.CompletedReservation != null) {
+                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.QuabenixReservationClosed + quabenix.CompletedReservation.Id, PrintAlign.Left, true);
+                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.ForDay + quabenix.CompletedReservation.ForDay.ToShortDateString() + Localize.QuabenixShift + quabenix.CompletedReservation.SelectedTime +
+                                " " + (quabenix.CompletedReservation.SelectedMeal == 5 ? Localize.QuabenixColdMeal : Localize.QuabenixMeal + " " + quabenix.CompletedReservation.SelectedMeal), PrintAlign.Left, true);
                         }
 
-                        if (inv.AddedReservation != null) {
-                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.QuabenixNewReservation + inv.AddedReservation.Id, PrintAlign.Left, true);
-                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.ForDay + inv.AddedReservation.ForDay.ToShortDateString() + Localize.QuabenixShift + inv.AddedReservation.SelectedTime +
-                                " " + (inv.AddedReservation.SelectedMeal == 5 ? Localize.QuabenixColdMeal : Localize.QuabenixMeal + " " + inv.AddedReservation.SelectedMeal), PrintAlign.Left, true);
+                        if (quabenix.AddedReservation != null) {
+                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.QuabenixNewReservation + quabenix.AddedReservation.Id, PrintAlign.Left, true);
+                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.ForDay + quabenix.AddedReservation.ForDay.ToShortDateString() + Localize.QuabenixShift + quabenix.AddedReservation.SelectedTime +
+                                " " + (quabenix.AddedReservation.SelectedMeal == 5 ? Localize.QuabenixColdMeal : Localize.QuabenixMeal + " " + quabenix.AddedReservation.SelectedMeal), PrintAlign.Left, true);
                         }
 
                         _printParams.YPos += 3;
@@ -283,20 +281,20 @@ namespace EldaRex.Graphic
                         PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.ZoiPrefix + _inv.ZOI, PrintAlign.Left, true);
                     } else {
                         if (!string.IsNullOrEmpty(_inv.EOR)) {
-                            var EorFirtLine = _inv.EOR.Length/2;
+                            var eorFirstLineLength = _inv.EOR.Length/2;
 
-                            var eor = _inv.EOR.Substring(0, EorFirtLine);
-                            var eor2 = _inv.EOR.Substring(EorFirtLine, EorFirtLine);
+                            var eor = _inv.EOR.Substring(0, eorFirstLineLength);
+                            var eor2 = _inv.EOR.Substring(eorFirstLineLength, eorFirstLineLength);
 
                             PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.EorPrefix + eor, PrintAlign.Left, true);
                             PosPrinterHelpers.PrintTextAlign(ref _printParams, eor2, PrintAlign.Left, true);                           
 
                         }
 
-                        var ZoiFirtLine = _inv.ZOI.Length/2;
+                        var zoiFirstLineLength = _inv.ZOI.Length/2;
 
-                        var zoi = _inv.ZOI.Substring(0, ZoiFirtLine);
-                        var zoi2 = _inv.ZOI.Substring(ZoiFirtLine, ZoiFirtLine);
+                        var zoi = _inv.ZOI.Substring(0, zoiFirstLineLength);
+                        var zoi2 = _inv.ZOI.Substring(zoiFirstLineLength, zoiFirstLineLength);
 
                         PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.ZoiPrefix + zoi, PrintAlign.Left, true);
                         PosPrinterHelpers.PrintTextAlign(ref _printParams, zoi2, PrintAlign.Left, true);
@@ -339,7 +337,7 @@ namespace EldaRex.Graphic
             }
             catch (Exception ex)
             {
-                Log.Error(ex, $"Error Print - PosInvoice ");
+                Log.Error(ex, "Error Print - PosInvoice ");
                 throw;
             }
         }
@@ -397,7 +395,7 @@ namespace EldaRex.Graphic
         #region IPosPrint implementation
 
 
-        private static readonly NLog.Logger Log = LogManager.GetCurrentClassLogger();
+        private static readonly Logger Log = LogManager.GetCurrentClassLogger();
 
         public bool HasMorePages { get; set; }
 

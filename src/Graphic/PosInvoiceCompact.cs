@@ -168,60 +168,56 @@ namespace EldaRex.Graphic
                     _printParams.YPos += 3;
                 }
 
-                var daltatiaInvoice = _inv as DaltatiaInvoice;
-                if (daltatiaInvoice != null)
+                if (_inv is DaltatiaInvoice daltatiaInvoice)
                 {
-                    var daltatiaInvoiceConcrete = daltatiaInvoice;
-                    if (daltatiaInvoiceConcrete.Bonuses.ClientID > 1)
+                    if (daltatiaInvoice.Bonuses.ClientID > 1)
                     {
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, daltatiaInvoiceConcrete.Bonuses.Heading, PrintAlign.Center);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, daltatiaInvoice.Bonuses.Heading, PrintAlign.Center);
                         _printParams.YPos += 3;
 
                         PosPrinterHelpers.DrawLine(ref _printParams);
 
                         _printParams.YPos += 2;
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.DaltatiaMember + daltatiaInvoiceConcrete.Bonuses.ClientName, PrintAlign.Left);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.DaltatiaMember + daltatiaInvoice.Bonuses.ClientName, PrintAlign.Left);
                         PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.PointsBefore, PrintAlign.Left, false);
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, daltatiaInvoiceConcrete.Bonuses.PointsBefore.ToString("N0"), PrintAlign.Right);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, daltatiaInvoice.Bonuses.PointsBefore.ToString("N0"), PrintAlign.Right);
                         PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.PointsAfter, PrintAlign.Left, false);
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, daltatiaInvoiceConcrete.Bonuses.PointsAfter.ToString("N0"), PrintAlign.Right);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, daltatiaInvoice.Bonuses.PointsAfter.ToString("N0"), PrintAlign.Right);
 
                         _printParams.YPos += 3;
-                        foreach (var line in daltatiaInvoiceConcrete.Bonuses.BonusLines)
+                        foreach (var line in daltatiaInvoice.Bonuses.BonusLines)
                         {
                             PosPrinterHelpers.PrintTextAlign(ref _printParams, line, PrintAlign.Left);
                         }
                     }
                 }
 
-                var quabenixInvoice = _inv as QuabenixInvoice;
-                if (quabenixInvoice != null)
+                if (_inv is QuabenixInvoice quabenixInvoice)
                 {
-                    var quabenixInvoiceConcrete = quabenixInvoice;
-                    if (quabenixInvoiceConcrete.ClientID > 1)
+                    if (quabenixInvoice.ClientID > 1)
                     {
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, quabenixInvoiceConcrete.Heading , PrintAlign.Center);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, quabenixInvoice.Heading , PrintAlign.Center);
                         _printParams.YPos += 3;
 
                         PosPrinterHelpers.DrawLine(ref _printParams);
 
                         _printParams.YPos += 2;
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.QuabenixWorker + quabenixInvoiceConcrete.ClientName, PrintAlign.Left);
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.CardNumber + quabenixInvoiceConcrete.CardNumber, PrintAlign.Left);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.QuabenixWorker + quabenixInvoice.ClientName, PrintAlign.Left);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.CardNumber + quabenixInvoice.CardNumber, PrintAlign.Left);
                         PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.CreditBefore, PrintAlign.Left, false);
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, quabenixInvoiceConcrete.CreditBefor.ToString("C2"), PrintAlign.Right);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, quabenixInvoice.CreditBefor.ToString("C2"), PrintAlign.Right);
                         PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.CreditAfter, PrintAlign.Left, false);
-                        PosPrinterHelpers.PrintTextAlign(ref _printParams, quabenixInvoiceConcrete.CreditAfter.ToString("C2"), PrintAlign.Right);
+                        PosPrinterHelpers.PrintTextAlign(ref _printParams, quabenixInvoice.CreditAfter.ToString("C2"), PrintAlign.Right);
 
-                        if (quabenixInvoiceConcrete.CompletedReservation != null)
+                        if (quabenixInvoice.CompletedReservation != null)
                         {
-                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.QuabenixReservationClosed+ quabenixInvoiceConcrete.CompletedReservation.Id, PrintAlign.Left);
-                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.ForDay + quabenixInvoiceConcrete.CompletedReservation.ForDay.ToShortDateString() + Localize.QuabenixShift + quabenixInvoiceConcrete.CompletedReservation.SelectedTime + " " + (quabenixInvoiceConcrete.CompletedReservation.SelectedMeal == 5 ? Localize.QuabenixColdMeal : Localize.QuabenixMeal + " "+quabenixInvoiceConcrete.CompletedReservation.SelectedMeal) , PrintAlign.Left);
+                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.QuabenixReservationClosed+ quabenixInvoice.CompletedReservation.Id, PrintAlign.Left);
+                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.ForDay + quabenixInvoice.CompletedReservation.ForDay.ToShortDateString() + Localize.QuabenixShift + quabenixInvoice.CompletedReservation.SelectedTime + " " + (quabenixInvoice.CompletedReservation.SelectedMeal == 5 ? Localize.QuabenixColdMeal : Localize.QuabenixMeal + " "+quabenixInvoice.CompletedReservation.SelectedMeal) , PrintAlign.Left);
                         }
-                        if (quabenixInvoiceConcrete.AddedReservation != null)
+                        if (quabenixInvoice.AddedReservation != null)
                         {
-                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.QuabenixNewReservation + quabenixInvoiceConcrete.AddedReservation.Id, PrintAlign.Left);
-                            PosPrinterHelpers.PrintTextAlign(ref _printParams,  Localize.ForDay + quabenixInvoiceConcrete.AddedReservation.ForDay.ToShortDateString() + Localize.QuabenixShift + quabenixInvoiceConcrete.AddedReservation.SelectedTime + " " + (quabenixInvoiceConcrete.AddedReservation.SelectedMeal == 5 ? Localize.QuabenixColdMeal : Localize.QuabenixMeal + " " + quabenixInvoiceConcrete.AddedReservation.SelectedMeal), PrintAlign.Left);
+                            PosPrinterHelpers.PrintTextAlign(ref _printParams, Localize.QuabenixNewReservation + quabenixInvoice.AddedReservation.Id, PrintAlign.Left);
+                            PosPrinterHelpers.PrintTextAlign(ref _printParams,  Localize.ForDay + quabenixInvoice.AddedReservation.ForDay.ToShortDateString() + Localize.QuabenixShift + quabenixInvoice.AddedReservation.SelectedTime + " " + (quabenixInvoice.AddedReservation.SelectedMeal == 5 ? Localize.QuabenixColdMeal : Localize.QuabenixMeal + " " + quabenixInvoice.AddedReservation.SelectedMeal), PrintAlign.Left);
                         }
                      
                         _printParams.YPos += 3;

@@ -128,8 +128,7 @@ namespace EldaRex.Graphic
                     _printParams.YPos += 5;
                 }
 
-                var footerLines = printerSet.Footer.Lines;
-                foreach (var line in footerLines)
+                foreach (var line in printerSet.Footer.Lines)
                 {
                     PosPrinterHelpers.PrintTextAlign(ref _printParams, line, (PrintAlign)printerSet.Footer.Alingment, true);
                 }
