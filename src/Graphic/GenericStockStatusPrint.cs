@@ -11,7 +11,7 @@ namespace EldaRex.Graphic
     {
         private static readonly Logger Log = LogManager.GetCurrentClassLogger();
         private readonly GenericStockStatusPrintDto _toPrintSummery;
-        private helpers.PrintParams _printParams;
+        private PrintParams _printParams;
 
         public GenericStockStatusPrint(GenericStockStatusPrintDto toPrintSummery)
         {
@@ -31,7 +31,7 @@ namespace EldaRex.Graphic
         {
             try
             {
-                _printParams = new helpers.PrintParams(g, 0, 5, printerSet.PrintWidth, printerSet);
+                _printParams = new PrintParams(g, 0, 5, printerSet.PrintWidth, printerSet);
 
                 _printParams.YPos += 3;
                 PosBasics.PrintHeader(printerSet, ref _printParams, printerSet.BoldLines, printerSet.LineAfterHeader);

@@ -9,7 +9,7 @@ namespace EldaRex.Graphic
 {
     internal static class SharedPrints
     {
-        internal static void PrintInvoices(helpers.PrintParams pParams, List<PosInvSummary> invoices)
+        internal static void PrintInvoices(PrintParams pParams, List<PosInvSummary> invoices)
         {
             if (invoices == null || !invoices.Any()) return;
             pParams.GoToNextLine();
@@ -102,7 +102,7 @@ namespace EldaRex.Graphic
 
             if (!fewTypes)
             {
-                if (!invTypeShort.Any()) throw new System.Exception("invTypeShort empty");
+                if (!invTypeShort.Any()) throw new Exception("invTypeShort empty");
 
 
                 PosPrinterHelpers.PrintTextAlign(ref pParams, Localize.InvTypeLegendHead, PrintAlign.Left, true);
@@ -125,7 +125,7 @@ namespace EldaRex.Graphic
             }
         }
 
-        internal static void PrintTax76aSummary(helpers.PrintParams pParams, PosPrinterSettings printerSet, ITaxesList taxes76a)
+        internal static void PrintTax76aSummary(PrintParams pParams, PosPrinterSettings printerSet, ITaxesList taxes76a)
         {
             if (taxes76a == null) return;
             if (!taxes76a.Taxes.Any()) return;
@@ -145,7 +145,7 @@ namespace EldaRex.Graphic
                 printerSet.PrintWidth > printerSet.SmallBigDelimiter, true, false);
         }
 
-        internal static void PrintStoreCredits(helpers.PrintParams pParams,
+        internal static void PrintStoreCredits(PrintParams pParams,
             List<StoreCreditSummaryByPaymentDto> storeCredits)
         {
             if (storeCredits == null) return;
@@ -176,7 +176,7 @@ namespace EldaRex.Graphic
                 storeCredits.Sum(x => x.StoreCredits.Sum(c => c.Total)).ToString("C2"), PrintAlign.Right, true);
         }
 
-        internal static void PrintTaxSummary(helpers.PrintParams pParams, PosPrinterSettings printerSet, ITaxesList taxes, string customHeader = null)
+        internal static void PrintTaxSummary(PrintParams pParams, PosPrinterSettings printerSet, ITaxesList taxes, string customHeader = null)
         {
             if (taxes == null) return;
             if (taxes.Taxes == null) return;
@@ -195,7 +195,7 @@ namespace EldaRex.Graphic
             pParams.YPos += 3;
         }
 
-        internal static void PrintStockByPrds(helpers.PrintParams pParams, StockSummaryDto stockSumByPrd)
+        internal static void PrintStockByPrds(PrintParams pParams, StockSummaryDto stockSumByPrd)
         {
             if (stockSumByPrd == null) return;
             if (stockSumByPrd.StockUsages == null) return;
@@ -225,7 +225,7 @@ namespace EldaRex.Graphic
                 stockSumByPrd.StockUsages.Sum(x => x.Total).ToString("C2"), PrintAlign.Right, true);
         }
 
-        internal static void PrintStockByType(helpers.PrintParams pParams, StockSummaryDto stockSumByType)
+        internal static void PrintStockByType(PrintParams pParams, StockSummaryDto stockSumByType)
         {
             if (stockSumByType == null) return;
             if (stockSumByType.StockUsages == null) return;
@@ -256,7 +256,7 @@ namespace EldaRex.Graphic
         }
 
         internal static void PrintTaxesInPeriodByPaymentType(
-            ref helpers.PrintParams printParams, PosPrinterSettings printerSet,
+            ref PrintParams printParams, PosPrinterSettings printerSet,
             List<TaxPeriodByPaymentSummary> taxesByPayment)
         {
             if (taxesByPayment != null && taxesByPayment.Any())

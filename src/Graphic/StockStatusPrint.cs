@@ -12,7 +12,7 @@ namespace EldaRex.Graphic
     {
         private static readonly Logger Log = LogManager.GetCurrentClassLogger();
         private readonly StockStatusPrintDto _toPrintSummery;
-        private helpers.PrintParams _printParams;
+        private PrintParams _printParams;
 
         public StockStatusPrint(StockStatusPrintDto toPrintSummery)
         {
@@ -32,7 +32,7 @@ namespace EldaRex.Graphic
         {
             try
             {
-                _printParams = new helpers.PrintParams(g, 0, 5, printerSet.PrintWidth, printerSet);
+                _printParams = new PrintParams(g, 0, 5, printerSet.PrintWidth, printerSet);
 
                 _printParams.YPos += 3;
                 PosBasics.PrintHeader(printerSet, ref _printParams, printerSet.BoldLines, printerSet.LineAfterHeader);

@@ -99,18 +99,18 @@ namespace EldaRex.Graphic
 
                 _printParams.YPos += 2;
                 PosPrinterHelpers.DrawLine(ref _printParams);
-                var text2 = Localize.SumString.TruncateText((int)(_printParams.Width - 30), _printParams);
-                PosPrinterHelpers.PrintTextLine(ref _printParams, text2, false);
+                var sumText = Localize.SumString.TruncateText((int)(_printParams.Width - 30), _printParams);
+                PosPrinterHelpers.PrintTextLine(ref _printParams, sumText, false);
                 PosPrinterHelpers.PrintTextAlign(ref _printParams, _toPrintSummery.StockUsages.Sum(x => x.Total).ToString("C2"),
                  PrintAlign.Right, true);
 
-                var text4 = Localize.ReportInvDiscountSum.TruncateText((int)(_printParams.Width - 30), _printParams);
-                PosPrinterHelpers.PrintTextLine(ref _printParams, text4, false);
+                var discountText = Localize.ReportInvDiscountSum.TruncateText((int)(_printParams.Width - 30), _printParams);
+                PosPrinterHelpers.PrintTextLine(ref _printParams, discountText, false);
                 PosPrinterHelpers.PrintTextAlign(ref _printParams, _toPrintSummery.TotalDiscountOnInv.ToString("C2"),
                  PrintAlign.Right, true);
 
-                var text3 = Localize.ReportSum.TruncateText((int)(_printParams.Width - 30), _printParams);
-                PosPrinterHelpers.PrintTextLine(ref _printParams, text3, false);
+                var totalText = Localize.ReportSum.TruncateText((int)(_printParams.Width - 30), _printParams);
+                PosPrinterHelpers.PrintTextLine(ref _printParams, totalText, false);
                 PosPrinterHelpers.PrintTextAlign(ref _printParams,
                  (_toPrintSummery.StockUsages.Sum(x => x.Total) -
                   _toPrintSummery.TotalDiscountOnInv).ToString("C2"),

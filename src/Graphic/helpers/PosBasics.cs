@@ -35,7 +35,7 @@ namespace EldaRex.Graphic.helpers
             }
         }
 
-        internal static void PrintTaxes4(ref PrintParams pParams, Taxes[] taxes, bool printTableAnyWay = false, bool printHeader = true, bool printHeaderAlways = false)
+        internal static void PrintTaxesInFourColumns(ref PrintParams pParams, Taxes[] taxes, bool printTableAnyWay = false, bool printHeader = true, bool printHeaderAlways = false)
         {
             if (!printHeaderAlways)
             {
@@ -76,7 +76,7 @@ namespace EldaRex.Graphic.helpers
             }
         }
 
-        internal static void PrintTaxes3(ref PrintParams pParams, Taxes[] taxes, bool printTableAnyWay = false, bool printHeader = true, bool printHeaderAlways = false)
+        internal static void PrintTaxesInThreeColumns(ref PrintParams pParams, Taxes[] taxes, bool printTableAnyWay = false, bool printHeader = true, bool printHeaderAlways = false)
         {
             if (!printHeaderAlways)
             {
@@ -266,23 +266,23 @@ namespace EldaRex.Graphic.helpers
             pParams.GoToNextLine();
         }
 
-        public static void PrintTaxes(ref PrintParams printParams, Taxes[] taxes, bool printTableAnyWay, bool print4, bool printHeader = true, bool printHeaderAlways = false, bool compact = false)
+        public static void PrintTaxes(ref PrintParams printParams, Taxes[] taxes, bool printTableAnyWay, bool fourColumns, bool printHeader = true, bool printHeaderAlways = false, bool compact = false)
         {
             if (compact)
             {
                 printParams.UseSmallFont();
             }
-            if (print4)
+            if (fourColumns)
             {
-                PrintTaxes4(ref printParams, taxes, printTableAnyWay, printHeader, printHeaderAlways);
+                PrintTaxesInFourColumns(ref printParams, taxes, printTableAnyWay, printHeader, printHeaderAlways);
             }
             else if (taxes != null && taxes.Any(x => x.Total > 999)) // some naj bi natisnilo na dve vrstici tako da je treba skrajšati format stolpcev
             {
-                PrintTaxes3(ref printParams, taxes, printTableAnyWay, printHeader, printHeaderAlways);
+                PrintTaxesInThreeColumns(ref printParams, taxes, printTableAnyWay, printHeader, printHeaderAlways);
             }
             else
             {
-                PrintTaxes4(ref printParams, taxes, printTableAnyWay, printHeader, printHeaderAlways);
+                PrintTaxesInFourColumns(ref printParams, taxes, printTableAnyWay, printHeader, printHeaderAlways);
             }
             if (compact)
             {
