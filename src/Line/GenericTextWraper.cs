@@ -22,7 +22,7 @@ namespace EldaRex.Line
         {
             _writeReportFunc = writeReportFunc;
             _serialSettings = serialSettings;
-            _defaultFont = new Font(posPrintSettings.FontName, (float)posPrintSettings.FontSize);
+            _defaultFont = new Font(posPrintSettings.FontName, posPrintSettings.FontSize);
 
             try
             {

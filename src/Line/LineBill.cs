@@ -14,12 +14,12 @@ namespace EldaRex.Line
 
         private readonly Dictionary<int, string> _billTypeOut = new Dictionary<int, string>
         {
-            {1, Localize.CashFromInvoicesEnum},
-            {2, Localize.CashDepositEnum},
-            {3, Localize.CashWithdrawalEnum},
-            {4, Localize.CashReturnEnum},
-            {5, Localize.PresonalWithdrawalEnum},
-            {6, Localize.InvoiceReversalEnum},
+            {(int) BillsTypes.CashFromInvoices, Localize.CashFromInvoicesEnum},
+            {(int) BillsTypes.CashDeposit, Localize.CashDepositEnum},
+            {(int) BillsTypes.CashWithdrawal, Localize.CashWithdrawalEnum},
+            {(int) BillsTypes.CashReturn, Localize.CashReturnEnum},
+            {(int) BillsTypes.PresonalWithdrawal, Localize.PresonalWithdrawalEnum},
+            {(int) BillsTypes.InvoiceReversal, Localize.InvoiceReversalEnum},
         };
 
         private readonly PosPrinterSettings _printerSet;
@@ -47,13 +47,15 @@ namespace EldaRex.Line
                         PrintReport(port);
                     }
                 else
-                    using (var port = new GenericTextWraper(_settingsManager.PosPrinterSettings, (PrintReport), _settingsManager.SerialPrinterSettings));
+                    using (var port = new GenericTextWraper(_settingsManager.PosPrinterSettings, PrintReport, _settingsManager.SerialPrinterSettings))
+                    {
+                    }
 
                 return true;
             }
             catch (Exception exception)
             {
-                Log.Error(exception, "Error LineEndOfDayReport - LineEndOfDayReport ");
+                Log.Error(exception, "Error Print - LineBill ");
                 return false;
             }
         }
@@ -68,7 +70,7 @@ namespace EldaRex.Line
             //staff
             if (_printerSet.StaffPrint && _printerSet.StaffPrintLoc == 1)
             {
-                LinePrintHelper.PrintLineAligned(port, (_printerSet.StaffPrefix) + _bill.StaffName, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport, (PrintAlign)_printerSet.StaffPrintAlign);
+                LinePrintHelper.PrintLineAligned(port, _printerSet.StaffPrefix + _bill.StaffName, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport, (PrintAlign)_printerSet.StaffPrintAlign);
             }
 
             LinePrintHelper.PrintLineAligned(port, Localize.BillHeading, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport, PrintAlign.Left);

@@ -18,12 +18,12 @@ namespace EldaRex.Line
 
         private readonly Dictionary<int, string> _billTypeOut = new Dictionary<int, string>()
         {
-            {1, Localize.CashFromInvoicesEnum},
-            {2, Localize.CashDepositEnum},
-            {3, Localize.CashWithdrawalEnum},
-            {4, Localize.CashReturnEnum},
-            {5, Localize.PresonalWithdrawalEnum},
-            {6, Localize.InvoiceReversalEnum}
+            {(int) BillsTypes.CashFromInvoices, Localize.CashFromInvoicesEnum},
+            {(int) BillsTypes.CashDeposit, Localize.CashDepositEnum},
+            {(int) BillsTypes.CashWithdrawal, Localize.CashWithdrawalEnum},
+            {(int) BillsTypes.CashReturn, Localize.CashReturnEnum},
+            {(int) BillsTypes.PresonalWithdrawal, Localize.PresonalWithdrawalEnum},
+            {(int) BillsTypes.InvoiceReversal, Localize.InvoiceReversalEnum}
         };
 
         private readonly int _width = 42;
@@ -115,11 +115,11 @@ namespace EldaRex.Line
             foreach (var t in _taxes.Taxes)
             {
                 var taxRate = t.TaxRate.ToString("N2") + "%";
-                var hz = t.TaxBase.ToString("N2");
-                var davcnaStopnja = string.Format(Localize.MoneyFormat, t.TaxAmount);
-                var zz = t.Total.ToString("N2");
+                var netSale = t.TaxBase.ToString("N2");
+                var taxSale = string.Format(Localize.MoneyFormat, t.TaxAmount);
+                var totalSale = t.Total.ToString("N2");
 
-                LinePrintHelper.PrintTab(port, taxRate, hz, davcnaStopnja, zz, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport,
+                LinePrintHelper.PrintTab(port, taxRate, netSale, taxSale, totalSale, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport,
                                          PrintAlign.Left, PrintAlign.Right, PrintAlign.Right, PrintAlign.Right);
             }
         }

@@ -37,13 +37,15 @@ namespace EldaRex.Line
                         PrintReport(port);
                     }
                 else
-                    using (var port = new GenericTextWraper(_settingsManager.PosPrinterSettings, (PrintReport), _settingsManager.SerialPrinterSettings));
+                    using (var port = new GenericTextWraper(_settingsManager.PosPrinterSettings, PrintReport, _settingsManager.SerialPrinterSettings))
+                    {
+                    }
 
                 return true;
             }
             catch (Exception exception)
             {
-                Log.Error(exception, "Error LineEndOfDayReport - LineEndOfDayReport ");
+                Log.Error(exception, "Error Print - LineMonthTaxes ");
                 return false;
             }
         }

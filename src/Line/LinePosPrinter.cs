@@ -61,7 +61,7 @@ namespace EldaRex.Line
                 LinePrintHelper.DrawLine(port, _width, '-', _settingsManager.PosPrinterSettings.SlovenianCharSupport);
                 PrintClient(port);
 
-                if (_inv is PrinterDTO2.PrintB2BInvoice b2btype)
+                if (_inv is PrintB2BInvoice b2btype)
                 {
                     LinePrintHelper.PrintLineAligned(port, b2btype.FirmName, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport, (PrintAlign)_printerSet.Header.Alingment);
                     LinePrintHelper.PrintLineAligned(port, b2btype.FirmAddress, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport, (PrintAlign)_printerSet.Header.Alingment);
@@ -85,7 +85,7 @@ namespace EldaRex.Line
 
                 foreach (PrintInvoiceItem item in _inv.Items)
                 {
-                    if (item is QuabenixInvoiceItem liv)
+                    if (item is QuabenixInvoiceItem)
                     {
                         string left1;
                         var unit = item.Unit;
@@ -172,7 +172,7 @@ namespace EldaRex.Line
                     LinePrintHelper.PrintLineAligned(port, _inv.IBAN, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport, PrintAlign.Left);
                 }
 
-                if (_inv is PrinterDTO2.DaltatiaInvoice daltatia)
+                if (_inv is DaltatiaInvoice daltatia)
                 {
                     if (daltatia.Bonuses.ClientID > 1)
                     {
@@ -193,7 +193,7 @@ namespace EldaRex.Line
                         }
                     }
                 }
-                if (_inv is PrinterDTO2.QuabenixInvoice quabenix)
+                if (_inv is QuabenixInvoice quabenix)
                 {
                     if (quabenix.ClientID > 1)
                     {
@@ -280,8 +280,7 @@ namespace EldaRex.Line
 
             if (!_printerSet.TwoLinePrdName)
             {
-                var str = LinePrintHelper.TruncateText(item.ProductName, maxLength);
-                return str;
+                return LinePrintHelper.TruncateText(item.ProductName, maxLength);
             }
 
             var index = 0;

@@ -18,7 +18,7 @@ namespace EldaRex.Line
                     break;
 
                 case PrintAlign.Right:
-                    PrintLine(port, CenterTextRight(str, width), slovenianCharSupport);
+                    PrintLine(port, AlignTextRight(str, width), slovenianCharSupport);
                     break;
 
                 default:
@@ -26,7 +26,7 @@ namespace EldaRex.Line
             }
         }
 
-        private static string CenterTextRight(string str, int width)
+        private static string AlignTextRight(string str, int width)
         {
             var sb = new System.Text.StringBuilder(str);
             var middle = width - str.Length;
@@ -53,8 +53,7 @@ namespace EldaRex.Line
 
         public static void DrawLine(IPrintLines port, int width, char c, bool slovenianCharSupport)
         {
-            var str = "";
-            PrintLine(port, str.PadRight(width, c), slovenianCharSupport);
+            PrintLine(port, "".PadRight(width, c), slovenianCharSupport);
         }
 
         public static void GoToNextLine(IPrintLines port)
@@ -72,9 +71,7 @@ namespace EldaRex.Line
         public static void PrintLeftAndRight(IPrintLines port, string sLeft, string sRight, int width, bool slovenianCharSupport)
         {
             var middle = width - sRight.Length;
-            var sb = sLeft.PadRight(middle);
-            sb += sRight;
-            PrintLine(port, sb, slovenianCharSupport);
+            PrintLine(port, sLeft.PadRight(middle) + sRight, slovenianCharSupport);
         }
 
         public static void PrintTab(IPrintLines port, string col1, string col2, string col3, string col4, int width, bool slovenianCharSupport, PrintAlign col1Align = PrintAlign.Left, PrintAlign col2Align = PrintAlign.Right, PrintAlign col3Align = PrintAlign.Right, PrintAlign col4Align = PrintAlign.Right)
@@ -99,7 +96,7 @@ namespace EldaRex.Line
                     return CenterText(str, width);
 
                 case PrintAlign.Right:
-                    return CenterTextRight(str, width);
+                    return AlignTextRight(str, width);
 
                 default:
                     return null;

@@ -71,8 +71,8 @@ namespace EldaRex.Line
                 case PrinterCutCodes.None:
                     return;
                 case PrinterCutCodes.Custom:
-                    var x = _settings.CustomCutCode;
-                    _port.Write(x, 0, x.Length);
+                    var customCut = _settings.CustomCutCode;
+                    _port.Write(customCut, 0, customCut.Length);
                     break;
                 case PrinterCutCodes.Epson:
                     _port.Write(EpsonCut, 0, EpsonCut.Length);

@@ -17,7 +17,7 @@ namespace EldaRex.Settings
             }
             catch (Exception exception)
             {
-                _log.Error(exception, "Error SettingsManager - SettingManger ");
+                _log.Error(exception, "Error SettingsManager - SettingsManager ");
             }
         }
 
@@ -47,7 +47,7 @@ namespace EldaRex.Settings
             }
             catch (Exception exception)
             {
-                _log.Error(exception, "Error LoadSerialSettings - SettingManger ");
+                _log.Error(exception, "Error LoadSerialSettings - SettingsManager ");
                 return false;
             }
         }
@@ -68,7 +68,7 @@ namespace EldaRex.Settings
             }
             catch (Exception exception)
             {
-                _log.Error(exception, "Error LoadPosSettings - SettingManger ");
+                _log.Error(exception, "Error LoadPosSettings - SettingsManager ");
                 return false;
             }
         }
