@@ -12,7 +12,7 @@ namespace EldaRex.Graphic
     {
         private readonly List<EndOfDayDto> _endOfDayDtos;
         private readonly List<StoreCreditSummaryByPaymentDto> _storeCredits;
-        private readonly bool _printServicePrdSum;
+        private bool _printServicePrdSum;
         private int _counter;
         private PrintParams _pParams;
         private readonly Dictionary<int, string> _billTypeOut = new Dictionary<int, string>
@@ -48,7 +48,7 @@ namespace EldaRex.Graphic
 
         private EndOfDayDto EndOfDayDto => _endOfDayDtos.ElementAt(_endOfDayDtos.Count -_counter);
 
-        public bool PrintServicePrdSum { get; set; }
+        public bool PrintServicePrdSum { get => _printServicePrdSum; set => _printServicePrdSum = value; }
 
         public void Dispose()
         {
@@ -60,6 +60,7 @@ namespace EldaRex.Graphic
 
         public void Print(Graphics g, PosPrinterSettings printerSet)
         {
+            _pParams?.Dispose();
             _pParams = new PrintParams(g, 0, 5, printerSet.PrintWidth,printerSet);
             PosBasics.PrintHeader(printerSet,ref _pParams, printerSet.BoldLines, printerSet.LineAfterHeader);
 

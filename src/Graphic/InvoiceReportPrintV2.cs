@@ -47,6 +47,7 @@ namespace EldaRex.Graphic
         {
             try
             {
+                _printParams?.Dispose();
                 _printParams = new PrintParams(g, 0, 5, printerSet.PrintWidth, printerSet);
                 HasMorePages = true;
                 if (!SkipHead)

@@ -145,8 +145,9 @@ namespace EldaRex.Graphic
                             Width = 192
                         }
                     };
-                    var barcodeBitmap = new Bitmap(barcodeWriter.Write(_coupon.Number));
-                    PosPrinterHelpers.Draw(ref _printParams, barcodeBitmap, PrintAlign.Center, true);
+                    using (var eanBitmap = barcodeWriter.Write(_coupon.Number))
+                    using (var barcodeBitmap = new Bitmap(eanBitmap))
+                        PosPrinterHelpers.Draw(ref _printParams, barcodeBitmap, PrintAlign.Center, true);
                     _printParams.GoToNextLine();
                 }
 

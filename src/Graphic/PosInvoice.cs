@@ -308,9 +308,9 @@ namespace EldaRex.Graphic
 
                         };
 
-                        var barcodeBitmap = new Bitmap(write.Write(_inv.QR));
-
-                        PosPrinterHelpers.Draw(ref _printParams,barcodeBitmap , PrintAlign.Center,true);
+                        using (var qrBitmap = write.Write(_inv.QR))
+                        using (var barcodeBitmap = new Bitmap(qrBitmap))
+                            PosPrinterHelpers.Draw(ref _printParams,barcodeBitmap , PrintAlign.Center,true);
 
 
                     } else {
@@ -323,8 +323,9 @@ namespace EldaRex.Graphic
                             }
                         }; 
 
-                        var barcodeBitmap = new Bitmap(write.Write(_inv.QR));
-                        PosPrinterHelpers.Draw(ref _printParams, barcodeBitmap, PrintAlign.Center, true);
+                        using (var qrBitmap = write.Write(_inv.QR))
+                        using (var barcodeBitmap = new Bitmap(qrBitmap))
+                            PosPrinterHelpers.Draw(ref _printParams, barcodeBitmap, PrintAlign.Center, true);
 
 
                     }

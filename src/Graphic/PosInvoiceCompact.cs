@@ -66,9 +66,9 @@ namespace EldaRex.Graphic
                         Margin = 0
                     }
                 };
-                var komerc = new Bitmap(bw.Write(_inv.QR));
-
-                PosPrinterHelpers.Draw(ref _printParams, komerc, PrintAlign.Right, false, (75 - size) / 2f);
+                using (var qrBitmap = bw.Write(_inv.QR))
+                using (var komerc = new Bitmap(qrBitmap))
+                    PosPrinterHelpers.Draw(ref _printParams, komerc, PrintAlign.Right, false, (75 - size) / 2f);
 
                 if (_inv.Copy > 0)
                 {

@@ -36,6 +36,7 @@ namespace EldaRex.Line
             catch (Exception ex)
             {
                 Log.Error(ex, "Error GenericTextWraper - GenericTextWraper ");
+                _defaultFont.Dispose();
                 throw;
             }
         }

@@ -147,15 +147,15 @@ namespace EldaRex.Line
                 if (_inv.Taxed)
                 {
                     LinePrintHelper.PrintTab(port, Localize.PosDDvStopnja, Localize.PosOsnova, Localize.PosDDV, Localize.PosSkupaj, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport, PrintAlign.Left, PrintAlign.Right, PrintAlign.Right, PrintAlign.Right);
-                    if (_inv.Taxes == null || !_inv.Taxes.Any()) return;
-                    foreach (var tax in _inv.Taxes)
-                    {
-                        var col1 = string.Format(Localize.PercentFormat, tax.TaxRate) + "%";
-                        var col2 = string.Format(Localize.MoneyFormat, tax.TaxBase);
-                        var col3 = string.Format(Localize.MoneyFormat, tax.TaxAmount);
-                        var col4 = string.Format(Localize.MoneyFormat, tax.Total);
-                        LinePrintHelper.PrintTab(port, col1, col2, col3, col4, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport, PrintAlign.Left, PrintAlign.Right, PrintAlign.Right, PrintAlign.Right);
-                    }
+                    if (_inv.Taxes != null && _inv.Taxes.Any())
+                        foreach (var tax in _inv.Taxes)
+                        {
+                            var col1 = string.Format(Localize.PercentFormat, tax.TaxRate) + "%";
+                            var col2 = string.Format(Localize.MoneyFormat, tax.TaxBase);
+                            var col3 = string.Format(Localize.MoneyFormat, tax.TaxAmount);
+                            var col4 = string.Format(Localize.MoneyFormat, tax.Total);
+                            LinePrintHelper.PrintTab(port, col1, col2, col3, col4, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport, PrintAlign.Left, PrintAlign.Right, PrintAlign.Right, PrintAlign.Right);
+                        }
                     LinePrintHelper.GoToNextLine(port);
                 }
                 else

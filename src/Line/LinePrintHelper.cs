@@ -64,7 +64,7 @@ namespace EldaRex.Line
 
         public static string TruncateText(string str, int maxWidth)
         {
-            if (str.Length < maxWidth) return str;
+            if (str.Length <= maxWidth) return str;
             return str.Substring(0, maxWidth - 3).PadRight(maxWidth, '.');
         }
 
@@ -153,14 +153,14 @@ namespace EldaRex.Line
         public static void PrintLineAlignedMulti(IPrintLines port, string strToPrint, int width, bool slovenianCharSupport)
         {
             if (string.IsNullOrEmpty(strToPrint)) return;
-            var resultString = new string[10];
             var splitOnWords = strToPrint.Split();
+            var resultString = new string[splitOnWords.Length];
             var strIndex = 0;
             var index = 0;
 
             while (index < resultString.Length)
             {
-                while (strIndex < splitOnWords.Length && resultString[index] + " " + splitOnWords[strIndex] is string str && str.Length < width)
+                while (strIndex < splitOnWords.Length && resultString[index] + " " + splitOnWords[strIndex] is string str && (str.Length < width || resultString[index] == null))
                 {
                     resultString[index] += " " + splitOnWords[strIndex];
                     strIndex++;

@@ -18,7 +18,7 @@ namespace EldaRex.Settings
             catch (Exception exception)
             {
                 Log.Error(exception, "Error LoadFromFile - SettingsIO ");
-                return default(T);
+                throw;
             }
         }
 

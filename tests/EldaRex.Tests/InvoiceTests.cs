@@ -1,5 +1,7 @@
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using EldaRex.Graphic.helpers;
 using PrinterDTO2;
 using Xunit;
@@ -22,6 +24,11 @@ namespace EldaRex.Tests
             Assert.Contains("VAT rate", text);
             Assert.Contains("Payment type: Cash", text);
             Assert.Contains("ZOI: a7e5f55e1dbb48b799268e1a6d8618a3", text);
+            var longHeader = Printers.Open(p => { p.Header.Lines.Add("1000 Ljubljana"); p.Footer.Lines.Add("See you soon"); });
+            var words = Printers.Pdf(() => longHeader.PrintInvoice(Data.Invoice(), false, true, false), Printers.Pos, "-bbox");
+            var top = Regex.Matches(words, "yMin=\"([0-9.]+)\"[^>]*>(Main|1000|Thank|See)<").Cast<Match>()
+                .ToDictionary(m => m.Groups[2].Value, m => double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture));
+            Assert.Equal(top["See"] - top["Thank"], top["1000"] - top["Main"], 1);
         }
 
         [Fact]

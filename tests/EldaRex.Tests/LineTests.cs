@@ -85,10 +85,12 @@ namespace EldaRex.Tests
         public void PrintDayReportOld_sends_the_day_to_the_serial_printer()
         {
             var day = Data.EndOfDay(Data.Day);
+            day.ByPaymentType.Bills[1].Name = "Card or mobile wallet";
             var bytes = Printers.Serial(() => Serial().PrintDayReportOld(day.Diary, day.TurnOver, day.ByPaymentType, day.Invoices, day.Taxes, "Marko Kos", true));
             var text = Text(bytes);
             Assert.Contains("Done by: Marko Kos", text);
             Assert.Contains("Invoices included: 0701 to 0703", text);
+            Assert.Contains("Card or mobile wallet (2)", text);
             Assert.Contains("345.50", text);
             Assert.Contains("180.40", text);
             Assert.Contains("36.00", text);

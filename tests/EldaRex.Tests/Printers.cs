@@ -56,6 +56,12 @@ namespace EldaRex.Tests
         /// <summary>Runs one print job and returns the text of each PDF it made on each queue, waiting a bounded time.</summary>
         internal static Dictionary<string, List<string>> Pdfs(Func<bool> print, params string[] queues)
         {
+            return Pdfs(print, "-layout", queues);
+        }
+
+        /// <summary>As above, read with pdftotext's options (-bbox gives where each word stands).</summary>
+        internal static Dictionary<string, List<string>> Pdfs(Func<bool> print, string options, string[] queues)
+        {
             var before = queues.ToDictionary(q => q, q => Files(q));
             Assert.True(print());
             var result = new Dictionary<string, List<string>>();
@@ -65,15 +71,15 @@ namespace EldaRex.Tests
                 List<string> added;
                 while (!(added = Files(queue).Except(before[queue]).ToList()).Any() && DateTime.Now < deadline)
                     Thread.Sleep(100);
-                result[queue] = added.Select(PdfText).ToList();
+                result[queue] = added.Select(file => PdfText(file, options)).ToList();
             }
             return result;
         }
 
         /// <summary>The text of the one PDF a print job made on a queue.</summary>
-        internal static string Pdf(Func<bool> print, string queue = Pos)
+        internal static string Pdf(Func<bool> print, string queue = Pos, string options = "-layout")
         {
-            var pages = Pdfs(print, queue)[queue];
+            var pages = Pdfs(print, options, new[] { queue })[queue];
             Assert.Single(pages);
             return pages[0];
         }
@@ -121,7 +127,7 @@ namespace EldaRex.Tests
             return new HashSet<string>(Directory.Exists(dir) ? Directory.GetFiles(dir, "*.pdf") : new string[0]);
         }
 
-        private static string PdfText(string file)
+        private static string PdfText(string file, string options)
         {
             long size = -1;
             while (size != new FileInfo(file).Length)
@@ -129,7 +135,7 @@ namespace EldaRex.Tests
                 size = new FileInfo(file).Length;
                 Thread.Sleep(200);
             }
-            var process = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + file + "\" -")
+            var process = Process.Start(new ProcessStartInfo("pdftotext", options + " \"" + file + "\" -")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,

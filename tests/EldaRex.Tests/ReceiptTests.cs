@@ -71,7 +71,10 @@ namespace EldaRex.Tests
         public void PrintStoreCredit_prints_the_credit_number_and_value()
         {
             var printer = Printers.Open();
-            var text = Printers.Pdf(() => printer.PrintStoreCredit(StoreCredit()));
+            var credit = StoreCredit();
+            credit.Comment = " Reference0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghij paid in full";
+            var text = Printers.Pdf(() => printer.PrintStoreCredit(credit));
+            Assert.Contains("paid in full", text);
             Assert.Contains("STORE CREDIT", text);
             Assert.Contains("SC-2026", text);
             Assert.Contains("25.40", text);

@@ -53,7 +53,9 @@ namespace EldaRex.Tests
         {
             var printer = Printers.Open();
             var status = new StockStatusPrintDto { Title = "Bar stock", ForDay = Data.Day, StockUsages = Data.Stock("x").StockUsages };
+            status.StockUsages[1].Quantity = 5.999m;
             var text = Printers.Pdf(() => printer.PrintStatusReport(status));
+            Assert.Contains("6 x Milk", text);
             Assert.Contains("Bar stock", text);
             Assert.Contains("Espresso beans", text);
             Assert.Contains("7.20", text);

@@ -1,3 +1,4 @@
+using System.IO;
 using PrinterDTO2.Settings;
 using EldaRex.Settings;
 using Xunit;
@@ -21,6 +22,11 @@ namespace EldaRex.Tests
             Assert.Equal(PrinterCutCodes.Custom, serial.SelectedCutCode);
             Assert.Equal(new byte[] { 0x1d, 0x56 }, serial.CustomCutCode);
             Assert.Equal(Printers.SerialPort, serial.PortName);
+            var broken = Path.Combine(Path.GetTempPath(), "eldarex-tests", "broken.json");
+            File.WriteAllText(broken, "{ \"PrinterName\": ");
+            Assert.False(printer.SettingsMng.LoadPosSettings(broken));
+            Assert.False(printer.SettingsMng.LoadSerialSettings(broken));
+            Assert.Equal(Printers.Pos, printer.SettingsMng.PosPrinterSettings.PrinterName);
         }
 
         [Fact]

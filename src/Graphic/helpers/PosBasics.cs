@@ -23,6 +23,7 @@ namespace EldaRex.Graphic.helpers
                 {
                     if (linesPrinted == boldSmallLines)
                     {
+                        linesPrinted++;
                         pParams.YPos += 2;
                     }
                     pParams.UseNormalFont();
@@ -144,7 +145,7 @@ namespace EldaRex.Graphic.helpers
 
             if (s.EndsWith("00"))
             {
-                return ((int)myNumber).ToString();
+                return ((int)Math.Round(myNumber)).ToString();
             }
 
             return s;

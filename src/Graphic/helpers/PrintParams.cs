@@ -114,8 +114,13 @@ namespace EldaRex.Graphic.helpers
         protected virtual void Dispose(bool disposing)
         {
             if (disposing)
+            {
                 if (_printFont != null)
                     _printFont.Dispose();
+                TotalFont?.Dispose();
+                InvoiceNumberFont?.Dispose();
+                SmallFont?.Dispose();
+            }
         }
     }
 }

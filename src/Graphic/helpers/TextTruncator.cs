@@ -70,7 +70,7 @@ namespace EldaRex.Graphic.helpers
                     width += GetCharWidth(text[i], font, charDict, ev);
 
                     if (width > textMaxWidth)
-                        return text.Substring(0, lastIndex);
+                        return text.Substring(0, lastIndex) + "...";
 
                     if (width + dotLength <= textMaxWidth)
                     {
@@ -209,17 +209,18 @@ namespace EldaRex.Graphic.helpers
 
         private static float GetCharWidthNoEv(char c, Font f, Dictionary<char, float> d)
         {
-            var format =
-                (StringFormat)StringFormat.GenericTypographic
-                    .Clone(); // (That's for removing the spacing in-between the text characters)
-            format.FormatFlags = StringFormatFlags.MeasureTrailingSpaces;
-
             if (!d.TryGetValue(c, out var len))
             {
-                var measureString = GraphicsToM.MeasureString(c.ToString(), f, 200, format);
-                d.Add(c, measureString.Width);
+                using (var format =
+                    (StringFormat)StringFormat.GenericTypographic
+                        .Clone()) // (That's for removing the spacing in-between the text characters)
+                {
+                    format.FormatFlags = StringFormatFlags.MeasureTrailingSpaces;
+                    var measureString = GraphicsToM.MeasureString(c.ToString(), f, 200, format);
+                    d.Add(c, measureString.Width);
 
-                return measureString.Width;
+                    return measureString.Width;
+                }
             }
 
             return len;
@@ -276,7 +277,7 @@ namespace EldaRex.Graphic.helpers
                     i++;
                 }
 
-                words.Add(word);
+                if (word.Length > 0) words.Add(word);
             }
 
             var ret = new List<string>();
