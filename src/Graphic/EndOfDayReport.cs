@@ -43,7 +43,6 @@ namespace EldaRex.Graphic
             _storeCredits = storeCredits;
             _counter = endOfDayDtos.Count;
             _printServicePrdSum = printServicePrdSum;
-            PrintServicePrdSum = printServicePrdSum;
         }
 
         private EndOfDayDto EndOfDayDto => _endOfDayDtos.ElementAt(_endOfDayDtos.Count -_counter);

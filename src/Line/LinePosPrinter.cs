@@ -3,7 +3,6 @@ using NLog;
 using PrinterDTO2;
 using PrinterDTO2.Settings;
 using System;
-using System.Linq;
 
 namespace EldaRex.Line
 {
@@ -147,7 +146,7 @@ namespace EldaRex.Line
                 if (_inv.Taxed)
                 {
                     LinePrintHelper.PrintTab(port, Localize.PosDDvStopnja, Localize.PosOsnova, Localize.PosDDV, Localize.PosSkupaj, _width, _settingsManager.PosPrinterSettings.SlovenianCharSupport, PrintAlign.Left, PrintAlign.Right, PrintAlign.Right, PrintAlign.Right);
-                    if (_inv.Taxes != null && _inv.Taxes.Any())
+                    if (_inv.Taxes != null)
                         foreach (var tax in _inv.Taxes)
                         {
                             var col1 = string.Format(Localize.PercentFormat, tax.TaxRate) + "%";
